@@ -1,0 +1,19 @@
+using GarbeNo.Stamp.Core;
+
+namespace GarbeNo.Stamp.Controls {
+	class AnchorUtils {
+
+		/// <summary>
+		/// Top gives 0 and Middle gives 1. Bottom and every other value give 2, so the result is
+		/// always a valid index into three buttons.
+		/// </summary>
+		internal static int AnchorToIndex(Anchor anchor) {
+			switch (anchor) {
+				case Anchor.Top: return 0;
+				case Anchor.Middle: return 1;
+				case Anchor.Bottom:
+				default: return 2;
+			}
+		}
+	}
+}
