@@ -77,8 +77,7 @@ namespace GarbeNo.Common.PdfKit
             {
                 List<string> names = new List<string>();
 
-                // An empty machine name opens the local registry hive.
-                using (RegistryKey machineKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, string.Empty))
+                using (RegistryKey machineKey = Registry.LocalMachine)
                 {
                     using (RegistryKey fonts = machineKey.OpenSubKey(FONTS_REG_KEY))
                     {
@@ -296,7 +295,7 @@ namespace GarbeNo.Common.PdfKit
 
             // The base key is closed straight after opening the subkey, which stays usable on its
             // own; a missing Fonts key makes GetValue below throw.
-            RegistryKey machine = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, string.Empty);
+            RegistryKey machine = Registry.LocalMachine;
             RegistryKey fonts = machine.OpenSubKey(FONTS_REG_KEY);
             machine.Close();
 
@@ -385,15 +384,8 @@ namespace GarbeNo.Common.PdfKit
         {
             get
             {
-                string systemFolder = Environment.GetFolderPath(Environment.SpecialFolder.System);
-                // This derives the Windows folder as the parent of the system folder, for example
-                // C:\Windows\System32 gives C:\Windows\Fonts.
-                string windowsFolder = Directory.GetParent(systemFolder).FullName;
-
-                string fontFolder = Path.Combine(
-                    windowsFolder,
-                    "Fonts");
-                return fontFolder;
+                // C:\Windows\Fonts on Windows.
+                return Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
             }
         }
 

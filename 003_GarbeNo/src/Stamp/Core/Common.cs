@@ -44,9 +44,4 @@ namespace GarbeNo.Stamp.Core {
         /// </summary>
         Document Load(DocumentInfo documentInfo, int documentNumber);
     }
-    
-    /// <summary>
-    /// What happens to the input file when the stamped output is written in its place.
-    /// </summary>
-    public enum FileRenamePolicy { RenameToBak, CopyToFolder, Overwrite }
 }

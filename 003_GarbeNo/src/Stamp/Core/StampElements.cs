@@ -7,7 +7,6 @@ using TallComponents.PDF;
 using TallComponents.PDF.Fonts;
 using TallComponents.PDF.Colors;
 using TallComponents.PDF.Shapes;
-using TallComponents.PDF.Elements;
 
 namespace GarbeNo.Stamp.Core
 {

@@ -62,9 +62,9 @@ namespace GarbeNo.Stamp.ConsoleApp
 
             if(arguments.Dir != null)
             {
-                // With /DIR, outputs go to that folder with the rename policy, and the folder is
+                // With /DIR, outputs are copied to that folder, and the folder is
                 // created first.
-                outputSettings.RenamePolicy = FileRenamePolicy.Rename;
+                outputSettings.RenamePolicy = FileRenamePolicy.CopyToFolder;
                 outputSettings.DestinationFolder = arguments.Dir;
                 System.IO.Directory.CreateDirectory(arguments.Dir);
             }
@@ -94,7 +94,7 @@ namespace GarbeNo.Stamp.ConsoleApp
                 EVALUATION_MODE;
             licenseMachine = string.Format(licenseMachine,
                 license.LicenseAttributes.RuntimeAttributes.Key());
-            WriteLog(LogLevel.Information, string.Format(PROGRAM_OUTPUT_HEADER,
+            WriteLog(LogLevel.Info, string.Format(PROGRAM_OUTPUT_HEADER,
                 assemblyName.Version.ToString(), licenseMachine));
         }
 
@@ -131,7 +131,7 @@ namespace GarbeNo.Stamp.ConsoleApp
         {
             switch (level)
             {
-                case LogLevel.Information:
+                case LogLevel.Info:
                     // The banner is information, so it is hidden below level 3.
                     if (arguments.VerboseLevel < 3) { return; }
                     break;
@@ -147,12 +147,12 @@ namespace GarbeNo.Stamp.ConsoleApp
 
         private static void stamp_StampStartDocument(object sender, int documentIndex, string path, int pageCount)
         {
-            WriteLog(LogLevel.Information, string.Format("Processing {0}\r", path));            
+            WriteLog(LogLevel.Info, string.Format("Processing {0}\r", path));            
         }
 
         private static void stamp_StampFinishedDocument(object sender, string path, string outputPath)
         {
-            WriteLog(LogLevel.Information, string.Format("Processed {0} -> {1}", path, outputPath));
+            WriteLog(LogLevel.Info, string.Format("Processed {0} -> {1}", path, outputPath));
         }
     }
 }
