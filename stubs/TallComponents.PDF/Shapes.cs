@@ -10,6 +10,8 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Text.RegularExpressions;
 using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.Advanced;
 using TallComponents.PDF.Colors;
 using TallComponents.PDF.Fonts;
 using Font = TallComponents.PDF.Fonts.Font;
@@ -316,22 +318,34 @@ namespace TallComponents.PDF.Shapes
             gfx.MultiplyTransform(new XMatrix(sx, 0, 0, -sy,
                 left - (box.Left - media.Left) * sx,
                 bottom + (media.Bottom + media.Height - box.Bottom) * sy));
-            Fade(gfx, opacity);
             gfx.DrawImage(form, 0, 0, media.Width, media.Height);
+            if (opacity < 1)
+            {
+                Fade(gfx, opacity);
+            }
             gfx.Restore(state);
         }
 
         /// <summary>
-        /// An empty rectangle painted at the given opacity leaves that opacity in the graphics
-        /// state, where the page drawn next inherits it.
+        /// XGraphics draws pages of other documents opaque: this makes the page just drawn a
+        /// transparency group and puts a graphics state with the opacity in front of it.
         /// </summary>
         private static void Fade(XGraphics gfx, double opacity)
         {
-            if (opacity < 1)
-            {
-                XColor color = XColor.FromArgb((int)Math.Round(255 * opacity), 0, 0, 0);
-                gfx.DrawRectangle(new XPen(color, 0), new XSolidBrush(color), 0, 0, 0, 0);
-            }
+            PdfDocument document = gfx.PdfPage.Owner;
+            PdfExtGState fade = new PdfExtGState(document);
+            fade.StrokeAlpha = opacity;
+            fade.NonStrokeAlpha = opacity;
+            document.Internals.AddObject(fade);
+            string name = gfx.PdfPage.Resources.AddExtGState(fade);
+            System.Text.StringBuilder content = gfx.Internals.ContentStringBuilder;
+            string text = content.ToString();
+            int drawn = text.LastIndexOf(" Do");
+            int form = text.LastIndexOf('/', drawn);
+            PdfDictionary group = new PdfDictionary(document);
+            group.Elements.SetName("/S", "/Transparency");
+            gfx.PdfPage.Resources.Elements.GetDictionary("/XObject").Elements.GetDictionary(text.Substring(form, drawn - form)).Elements["/Group"] = group;
+            content.Insert(form, name + " gs ");
         }
     }
 
