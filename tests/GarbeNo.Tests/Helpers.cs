@@ -78,6 +78,27 @@ namespace GarbeNo.Tests
             return pages;
         }
 
+        /// <summary>Page n (1-based) of a PDF as a picture at 72 dpi, so a pixel is a point from the top left.</summary>
+        public static System.Drawing.Bitmap Render(string pdf, int n = 1)
+        {
+            int code;
+            string prefix = Path.Combine(Path.GetDirectoryName(pdf), "render" + Guid.NewGuid().ToString("N"));
+            Run("pdftoppm", "-r 72 -singlefile -png -f " + n + " -l " + n + " \"" + pdf + "\" " + prefix, Path.GetDirectoryName(pdf), out code);
+            using (System.Drawing.Image image = System.Drawing.Image.FromFile(prefix + ".png"))
+                return new System.Drawing.Bitmap(image);
+        }
+
+        public static string SolidPng(string path, System.Drawing.Color color, int width, int height)
+        {
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(width, height))
+            {
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap)) g.Clear(color);
+                bitmap.SetResolution(72, 72);
+                bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            return path;
+        }
+
         /// <summary>Whether the page carries the evaluation notice, whose letters pdftotext gives one a line.</summary>
         public static bool HasNotice(string pageText)
         {
