@@ -24,6 +24,14 @@ namespace GarbeNo.Tests
             return element;
         }
 
+        private static TallComponents.PDF.Page OpenPage()
+        {
+            string pdf = Helpers.MakePdf(Path.Combine(Helpers.TempDir(), "a.pdf"), 1);
+            TallComponents.PDF.ReaderControls.Document document = new TallComponents.PDF.ReaderControls.Document();
+            using (FileStream stream = File.OpenRead(pdf)) document.Open(stream, "");
+            return document.Pages[0];
+        }
+
         private static int Count(string text, string part)
         {
             return text.Split(new[] { part }, StringSplitOptions.None).Length - 1;
@@ -120,10 +128,7 @@ namespace GarbeNo.Tests
         [Fact]
         public void SizeModesAndAnchorsPlaceTheEdges()
         {
-            string pdf = Helpers.MakePdf(Path.Combine(Helpers.TempDir(), "a.pdf"), 1);
-            TallComponents.PDF.ReaderControls.Document document = new TallComponents.PDF.ReaderControls.Document();
-            using (FileStream stream = File.OpenRead(pdf)) document.Open(stream, "");
-            TallComponents.PDF.Page page = document.Pages[0];
+            TallComponents.PDF.Page page = OpenPage();
             ProcessVariables vars = new ProcessVariables(0, 1);
             TextStampElement element = new TextStampElement();
             element.Text = "WWWW";
@@ -168,6 +173,18 @@ namespace GarbeNo.Tests
             SizeF diagonal = StampElement.CalcRotatedBoundingBox(new SizeF(100, 50), 45);
             Assert.Equal(106.07f, diagonal.Width, 1);
             Assert.Equal(106.07f, diagonal.Height, 1);
+
+            // A turned, centred page-relative element stays in the middle of the page.
+            TextStampElement element = new TextStampElement();
+            element.SizeType = SizeType.PageRelative;
+            element.Width = 50;
+            element.Height = 10;
+            element.Rotation = 30;
+            element.HorizontalPosition.Anchor = Anchor.Centered;
+            element.VerticalPosition.Anchor = Anchor.Centered;
+            PointF centre = element.GetElementEdges(OpenPage(), new ProcessVariables(0, 1)).Center();
+            Assert.Equal(297.5f, centre.X, 1);
+            Assert.Equal(421f, centre.Y, 1);
         }
 
         [Fact]

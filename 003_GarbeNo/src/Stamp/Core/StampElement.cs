@@ -529,8 +529,9 @@ namespace GarbeNo.Stamp.Core {
 			}
 			// Positions are computed against the rotated footprint, so anchors align the visible
 			// rotated outline rather than the unrotated box.
-			topLeft.X = horizontalPosition.Calculate(size.Width, rotatedBox.Width);
-			topLeft.Y = verticalPosition.Calculate(size.Height, rotatedBox.Height);
+			// The box turns about its centre, so its top left lies inside the rotated footprint.
+			topLeft.X = horizontalPosition.Calculate(size.Width, rotatedBox.Width) + (rotatedBox.Width - boxSize.Width) / 2;
+			topLeft.Y = verticalPosition.Calculate(size.Height, rotatedBox.Height) + (rotatedBox.Height - boxSize.Height) / 2;
 		}
 
 		/// <summary>
