@@ -58,6 +58,9 @@ namespace TallComponents.PDF.ReaderControls
 
         private bool encrypted;
 
+        /// <summary>Whether a document has been read.</summary>
+        public bool HasDocument { get { return pdf != null; } }
+
         /// <summary>The bytes the document was read from, for drawing its pages elsewhere.</summary>
         internal byte[] Data { get { return data; } }
 

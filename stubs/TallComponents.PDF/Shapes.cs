@@ -76,6 +76,16 @@ namespace TallComponents.PDF.Shapes
             shapes.Add(shape);
         }
 
+        public void Clear()
+        {
+            shapes.Clear();
+        }
+
+        /// <summary>Shapes are drawn only when the document is written, so there is nothing to redraw.</summary>
+        public void Invalidate()
+        {
+        }
+
         public IEnumerator GetEnumerator()
         {
             return shapes.GetEnumerator();

@@ -142,9 +142,9 @@ namespace GarbeNo.Stamp.Controls
 		#region Static helpers
 		private static int IndexOf(GarbeNo.Stamp.Core.Anchor value) {
 			switch(value) {
-				case GarbeNo.Stamp.Core.Anchor.Start:
+				case GarbeNo.Stamp.Core.Anchor.LeftTop:
 					return 0;
-				case GarbeNo.Stamp.Core.Anchor.End:
+				case GarbeNo.Stamp.Core.Anchor.RightBottom:
 					return 1;
 				default:
 					return 2;
@@ -154,11 +154,11 @@ namespace GarbeNo.Stamp.Controls
 		private static GarbeNo.Stamp.Core.Anchor ValueOf(int index) {
 			switch(index) {
 				case 0: 
-					return GarbeNo.Stamp.Core.Anchor.Start;
+					return GarbeNo.Stamp.Core.Anchor.LeftTop;
 				case 1: 
-					return GarbeNo.Stamp.Core.Anchor.End;
+					return GarbeNo.Stamp.Core.Anchor.RightBottom;
 				default:
-					return GarbeNo.Stamp.Core.Anchor.Middle;
+					return GarbeNo.Stamp.Core.Anchor.Centered;
 			}
 		}
 		#endregion

@@ -9,9 +9,9 @@ namespace GarbeNo.Stamp.Controls {
 		/// </summary>
 		internal static int AnchorToIndex(Anchor anchor) {
 			switch (anchor) {
-				case Anchor.Top: return 0;
-				case Anchor.Middle: return 1;
-				case Anchor.Bottom:
+				case Anchor.LeftTop: return 0;
+				case Anchor.Centered: return 1;
+				case Anchor.RightBottom:
 				default: return 2;
 			}
 		}

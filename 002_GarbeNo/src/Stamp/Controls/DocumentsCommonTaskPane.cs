@@ -129,10 +129,10 @@ namespace GarbeNo.Stamp.Controls
 					int format = (ready ? 0 : 2) + (documents.Length == 1 ? 0 : 1);
 					switch (outputSettings.RenamePolicy)
 					{
-						case FileRenamePolicy.Backup:
+						case FileRenamePolicy.RenameToBak:
 							rename = OUTPUT_RENAME_MSGS[format];
 							break;
-						case FileRenamePolicy.Copy:
+						case FileRenamePolicy.CopyToFolder:
 							// The folder is inserted as given, and a null folder gives empty
 							// quotes.
 							rename = string.Format(OUTPUT_COPY_MSGS[format], outputSettings.DestinationFolder);

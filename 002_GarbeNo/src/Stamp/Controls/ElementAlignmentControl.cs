@@ -72,13 +72,13 @@ namespace GarbeNo.Stamp.Controls
 			// 
 			this.anchorSettings.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
 				| System.Windows.Forms.AnchorStyles.Right)));
-			this.anchorSettings.Horizontal = GarbeNo.Stamp.Core.Anchor.West;
+			this.anchorSettings.Horizontal = GarbeNo.Stamp.Core.Anchor.LeftTop;
 			this.anchorSettings.HorizontalVisible = true;
 			this.anchorSettings.Location = new System.Drawing.Point(8, 24);
 			this.anchorSettings.Name = "anchorSettings";
 			this.anchorSettings.Size = new System.Drawing.Size(264, 16);
 			this.anchorSettings.TabIndex = 0;
-			this.anchorSettings.Vertical = GarbeNo.Stamp.Core.Anchor.North;
+			this.anchorSettings.Vertical = GarbeNo.Stamp.Core.Anchor.LeftTop;
 			this.anchorSettings.VerticalVisible = true;
 			this.anchorSettings.ValueChanged += new System.EventHandler(this.anchorSettings_ValueChanged);
 			// 

@@ -72,13 +72,13 @@ namespace GarbeNo.Stamp.Controls
 			// 
 			this.contentAnchorSettings.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
 				| System.Windows.Forms.AnchorStyles.Right)));
-			this.contentAnchorSettings.Horizontal = GarbeNo.Stamp.Core.Anchor.West;
+			this.contentAnchorSettings.Horizontal = GarbeNo.Stamp.Core.Anchor.LeftTop;
 			this.contentAnchorSettings.HorizontalVisible = true;
 			this.contentAnchorSettings.Location = new System.Drawing.Point(8, 24);
 			this.contentAnchorSettings.Name = "contentAnchorSettings";
 			this.contentAnchorSettings.Size = new System.Drawing.Size(264, 16);
 			this.contentAnchorSettings.TabIndex = 0;
-			this.contentAnchorSettings.Vertical = GarbeNo.Stamp.Core.Anchor.North;
+			this.contentAnchorSettings.Vertical = GarbeNo.Stamp.Core.Anchor.LeftTop;
 			this.contentAnchorSettings.VerticalVisible = true;
 			this.contentAnchorSettings.ValueChanged += new System.EventHandler(this.contentAnchorSettings_ValueChanged);
 			// 

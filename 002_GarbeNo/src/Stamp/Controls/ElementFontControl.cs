@@ -184,7 +184,7 @@ namespace GarbeNo.Stamp.Controls
 			{
 				// Whatever size the selection returns is stored as is. This control applies no
 				// range check.
-				element.FontSize = fontSizeSelection.Value;
+				element.FontSize = (int)fontSizeSelection.Value;
 			}
 		}
 

@@ -104,7 +104,7 @@ namespace GarbeNo.Stamp.Controls
 		{
 			if (element != null)
 			{
-				element.HorizontalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.Left;
+				element.HorizontalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.LeftTop;
 			}
 		}
 
@@ -112,7 +112,7 @@ namespace GarbeNo.Stamp.Controls
 		{
 			if (element != null)
 			{
-				element.HorizontalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.Center;
+				element.HorizontalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.Centered;
 			}
 		}
 
@@ -120,7 +120,7 @@ namespace GarbeNo.Stamp.Controls
 		{
 			if (element != null)
 			{
-				element.HorizontalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.Right;
+				element.HorizontalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.RightBottom;
 			}
 		}
 
@@ -154,9 +154,9 @@ namespace GarbeNo.Stamp.Controls
 					// change handler writes to the element, so reading it after a button changes
 					// could give a different value.
 					GarbeNo.Stamp.Core.Anchor anchor = value.HorizontalPosition.Anchor;
-					rbLeft.Checked = anchor == GarbeNo.Stamp.Core.Anchor.Left;
-					rbCenter.Checked = anchor == GarbeNo.Stamp.Core.Anchor.Center;
-					rbRight.Checked = anchor == GarbeNo.Stamp.Core.Anchor.Right;
+					rbLeft.Checked = anchor == GarbeNo.Stamp.Core.Anchor.LeftTop;
+					rbCenter.Checked = anchor == GarbeNo.Stamp.Core.Anchor.Centered;
+					rbRight.Checked = anchor == GarbeNo.Stamp.Core.Anchor.RightBottom;
 				}
 			}
 		}

@@ -72,7 +72,7 @@ namespace GarbeNo.Stamp.Controls
 			this.layerCombo.Name = "layerCombo";
 			this.layerCombo.Size = new System.Drawing.Size(192, 48);
 			this.layerCombo.TabIndex = 0;
-			this.layerCombo.Value = GarbeNo.Stamp.Core.Layer.Over;
+			this.layerCombo.Value = GarbeNo.Stamp.Core.Layer.Overlay;
 			this.layerCombo.ValueChanged += new System.EventHandler(this.layerCombo_ValueChanged);
 			// 
 			// ElementLayerControl

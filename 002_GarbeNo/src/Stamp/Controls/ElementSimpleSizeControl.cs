@@ -140,7 +140,7 @@ namespace GarbeNo.Stamp.Controls
     #region Event handling
     private void rbActualSize_CheckedChanged(object sender, EventArgs e)
     {
-      SetSizeType(SizeType.ActualSize);
+      SetSizeType(SizeType.ContentRelative);
     }
 
     private void rbFitToWidth_CheckedChanged(object sender, EventArgs e)
@@ -155,7 +155,7 @@ namespace GarbeNo.Stamp.Controls
 
     private void rbFitToPage_CheckedChanged(object sender, EventArgs e)
     {
-      SetSizeType(SizeType.FitToPage);
+      SetSizeType(SizeType.PageRelative);
     }
     #endregion
 
@@ -203,10 +203,10 @@ namespace GarbeNo.Stamp.Controls
           SizeType sizeType = value.SizeType;
           // Each button is set explicitly, so a SizeType other than these four leaves all of them
           // unchecked.
-          rbActualSize.Checked = (sizeType == SizeType.ActualSize);
+          rbActualSize.Checked = (sizeType == SizeType.ContentRelative);
           rbFitToWidth.Checked = (sizeType == SizeType.FitToWidth);
           rbFitToHeight.Checked = (sizeType == SizeType.FitToHeight);
-          rbFitToPage.Checked = (sizeType == SizeType.FitToPage);
+          rbFitToPage.Checked = (sizeType == SizeType.PageRelative);
 				}
 			}
 		}

@@ -129,7 +129,7 @@ namespace GarbeNo.Stamp.Controls
 		{
 			if (element != null)
 			{
-        element.VerticalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.Start;
+        element.VerticalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.LeftTop;
       }
 		}
 
@@ -137,7 +137,7 @@ namespace GarbeNo.Stamp.Controls
 		{
 			if (element != null)
 			{
-        element.VerticalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.Middle;
+        element.VerticalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.Centered;
       }
 		}
 
@@ -145,7 +145,7 @@ namespace GarbeNo.Stamp.Controls
 		{
 			if (element != null)
 			{
-        element.VerticalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.End;
+        element.VerticalPosition.Anchor = GarbeNo.Stamp.Core.Anchor.RightBottom;
       }
 		}
 		#endregion
@@ -179,9 +179,9 @@ namespace GarbeNo.Stamp.Controls
 				{
           GarbeNo.Stamp.Core.Anchor anchor = value.VerticalPosition.Anchor;
           // An anchor other than these three leaves all buttons unchecked.
-          rbLeft.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.Start);
-          rbCenter.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.Middle);
-          rbRight.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.End);
+          rbLeft.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.LeftTop);
+          rbCenter.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.Centered);
+          rbRight.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.RightBottom);
         }
 			}
     }

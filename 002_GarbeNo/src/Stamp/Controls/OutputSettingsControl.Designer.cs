@@ -160,7 +160,7 @@ namespace GarbeNo.Stamp.Controls
 				this.outputSettings = value;
 				if (value != null)
 				{
-					rbRenameFiles.Checked = (value.RenamePolicy == FileRenamePolicy.RenameOriginal);
+					rbRenameFiles.Checked = (value.RenamePolicy == FileRenamePolicy.RenameToBak);
 					rbCopyToDir.Checked = (value.RenamePolicy == FileRenamePolicy.CopyToFolder);
 					rbOverwrite.Checked = (value.RenamePolicy == FileRenamePolicy.Overwrite);
 
@@ -277,7 +277,7 @@ namespace GarbeNo.Stamp.Controls
 		{
 			if (this.rbRenameFiles.Checked && this.OutputSettings != null)
 			{
-				OutputSettings.RenamePolicy = FileRenamePolicy.RenameOriginal;
+				OutputSettings.RenamePolicy = FileRenamePolicy.RenameToBak;
 			}
 			FireSettingsChanged();
 			UpdateEnabledStatus();

@@ -11,6 +11,8 @@ using GarbeNo.Stamp.Controls.Attributes;
 using GarbeNo.Stamp.Core;
 using TallComponents.PDF;
 using TallComponents.PDF.ReaderControls;
+using SizeType = GarbeNo.Stamp.Core.SizeType;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace GarbeNo.Stamp.Controls {
     public class PageViewer : System.Windows.Forms.UserControl {
@@ -259,6 +261,7 @@ namespace GarbeNo.Stamp.Controls {
                         }
                         viewer.CursorMode = CursorMode.PassThrough;
                         TriggerRenderer();
+                        ViewerDocumentLoaded(value);
                     }
                 }
             }
@@ -389,8 +392,8 @@ namespace GarbeNo.Stamp.Controls {
                     viewerPage.Overlay.Clear();
                     viewerPage.Underlay.Clear();
                         
-                    stamp.ApplyStamp(readerDocument.Pages[viewerVars.PageIndex], viewerVars, Layer.Underlayer);
-                    stamp.ApplyStamp(readerDocument.Pages[viewerVars.PageIndex], viewerVars, Layer.Overlayer);
+                    stamp.ApplyStamp(readerDocument.Pages[viewerVars.PageIndex], viewerVars, Layer.Underlay);
+                    stamp.ApplyStamp(readerDocument.Pages[viewerVars.PageIndex], viewerVars, Layer.Overlay);
                 }
 
                 // Invoke runs the repaint on the UI thread and blocks this thread until it
@@ -412,10 +415,10 @@ namespace GarbeNo.Stamp.Controls {
         }
 
         /// <summary>
-        /// Only StampChange.Changed causes a re-render.
+        /// Only StampChange.Content causes a re-render.
         /// </summary>
         private void stamp_Changed(object sender, StampChange change) {
-            if(change == StampChange.Changed) {
+            if(change == StampChange.Content) {
                 TriggerRenderer();
             }
         }
@@ -884,11 +887,11 @@ namespace GarbeNo.Stamp.Controls {
         /// </summary>
         private static float PointsToSize(SizeType type, double pageSize, float elementSize, float value) {
             switch(type) {
-                case SizeType.Points:
+                case SizeType.Absolute:
                     return value;
                 case SizeType.PageRelative:
                     return (float) (value * 100.0f / pageSize);
-                case SizeType.ElementRelative:
+                case SizeType.ContentRelative:
                     return value * 100.0f / elementSize;
                 default:
                     throw new ArgumentException("Unknown SizeType");
@@ -1090,11 +1093,11 @@ namespace GarbeNo.Stamp.Controls {
 
             float newValue = position.Calculate(pageSize, elementSize) + diffValue;
             switch(position.Anchor) {
-                case GarbeNo.Stamp.Core.Anchor.Left:
+                case GarbeNo.Stamp.Core.Anchor.LeftTop:
                     return newValue;
-                case GarbeNo.Stamp.Core.Anchor.Right:
+                case GarbeNo.Stamp.Core.Anchor.RightBottom:
                     return pageSize - elementSize - newValue;
-                case GarbeNo.Stamp.Core.Anchor.Center:
+                case GarbeNo.Stamp.Core.Anchor.Centered:
                     return newValue * 2 - (pageSize - elementSize);
                 default:
                     return newValue;

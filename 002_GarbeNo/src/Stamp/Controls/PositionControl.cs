@@ -80,7 +80,7 @@ namespace GarbeNo.Stamp.Controls
 			this.anchorControl.Name = "anchorControl";
 			this.anchorControl.Size = new System.Drawing.Size(24, 24);
 			this.anchorControl.TabIndex = 2;
-			this.anchorControl.Value = GarbeNo.Stamp.Core.Anchor.NorthWest;
+			this.anchorControl.Value = GarbeNo.Stamp.Core.Anchor.LeftTop;
 			this.anchorControl.ValueChanged += new System.EventHandler(this.anchorControl_ValueChanged);
 			// 
 			// tbValue
@@ -175,7 +175,7 @@ namespace GarbeNo.Stamp.Controls
 		{
 			if (this.position != null)
 			{
-				this.position.PositionType = PositionType.Relative;
+				this.position.PositionType = PositionType.Percentage;
 			}
 		}
 
@@ -216,7 +216,7 @@ namespace GarbeNo.Stamp.Controls
 				switch (this.position.Element.StampDefinition.Unit)
 				{
 					case Unit.Inch: return "\"";
-					case Unit.CM: return "cm";
+					case Unit.Cm: return "cm";
 					default: return string.Empty;
 				}
 			}

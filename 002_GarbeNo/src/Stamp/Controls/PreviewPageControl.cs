@@ -24,7 +24,7 @@ namespace GarbeNo.Stamp.Controls {
     public event EventHandler CurrentElementChanged;
     private System.Windows.Forms.Label label1;
 		private DocumentInfo document = null;
-    private GarbeNo.Stamp.Controls.PageSelectionViewer pageSelectionViewer;
+    private GarbeNo.Common.Controls.PageSelectionViewer pageSelectionViewer;
     private GarbeNo.Stamp.Controls.PageViewer previewPage;
 
     /// <summary>
@@ -60,7 +60,7 @@ namespace GarbeNo.Stamp.Controls {
 		private void InitializeComponent()
 		{
 			this.label1 = new System.Windows.Forms.Label();
-			this.pageSelectionViewer = new GarbeNo.Stamp.Controls.PageSelectionViewer();
+			this.pageSelectionViewer = new GarbeNo.Common.Controls.PageSelectionViewer();
 			this.previewPage = new GarbeNo.Stamp.Controls.PageViewer();
 			this.SuspendLayout();
 			// 
@@ -84,7 +84,7 @@ namespace GarbeNo.Stamp.Controls {
 			this.pageSelectionViewer.PageCount = 50;
 			this.pageSelectionViewer.Size = new System.Drawing.Size(488, 56);
 			this.pageSelectionViewer.TabIndex = 7;
-			this.pageSelectionViewer.Value = null;
+			this.pageSelectionViewer.PageRange = null;
 			this.pageSelectionViewer.CurrentPageChanged += new System.EventHandler(this.pageSelectionViewer_CurrentPageChanged);
 			// 
 			// previewPage
@@ -188,7 +188,7 @@ namespace GarbeNo.Stamp.Controls {
 			set {
 				this.previewPage.CurrentElement = value;
 				// The page strip shows the pages of the current element. Null clears it.
-				this.pageSelectionViewer.Value = (value != null) ? value.Pages : null; 
+				this.pageSelectionViewer.PageRange = (value != null) ? value.Pages : null; 
 			}
 		}
 
@@ -238,7 +238,7 @@ private void previewPage_CurrentElementChanged(object sender, EventArgs e) {
 StampElement element = this.previewPage.CurrentElement;
 // Keeps the strip in sync when the current element changes inside the viewer, before subscribers
 // are notified.
-this.pageSelectionViewer.Value = (element != null) ? element.Pages : null;
+this.pageSelectionViewer.PageRange = (element != null) ? element.Pages : null;
 
 FireCurrentElementChanged();
 }

@@ -5,6 +5,7 @@ namespace GarbeNo.Stamp.Controls
 	using System.ComponentModel;
 	using System.Windows.Forms;
     using GarbeNo.Stamp.Core;
+    using SizeType = GarbeNo.Stamp.Core.SizeType;
 
 	/// <summary>
 	/// Summary description for SizeControl.
@@ -163,9 +164,9 @@ namespace GarbeNo.Stamp.Controls
                     this.element = value;
                     if (value != null)
                     {
-                        rbContentRelative.Checked = value.SizeType == SizeType.PARAGRAPH;
-                        rbPageRelative.Checked = value.SizeType == SizeType.PAGE;
-                        rbAbsolute.Checked = value.SizeType == SizeType.ABSOLUTE;
+                        rbContentRelative.Checked = value.SizeType == SizeType.ContentRelative;
+                        rbPageRelative.Checked = value.SizeType == SizeType.PageRelative;
+                        rbAbsolute.Checked = value.SizeType == SizeType.Absolute;
 
                         // Any change to the owning stamp, such as a new Unit, reloads the text and
                         // units.
@@ -182,7 +183,7 @@ namespace GarbeNo.Stamp.Controls
         {
             if(element != null && rbContentRelative.Checked)
             {
-                element.SizeType = SizeType.PARAGRAPH;
+                element.SizeType = SizeType.ContentRelative;
                 UpdateEnabledStatus();
             }
         }
@@ -191,7 +192,7 @@ namespace GarbeNo.Stamp.Controls
         {
             if(element != null && rbPageRelative.Checked)
             {
-                element.SizeType = SizeType.PAGE;
+                element.SizeType = SizeType.PageRelative;
                 UpdateEnabledStatus();
             }
         }
@@ -200,7 +201,7 @@ namespace GarbeNo.Stamp.Controls
         {
             if(element != null && rbAbsolute.Checked)
             {
-                element.SizeType = SizeType.ABSOLUTE;
+                element.SizeType = SizeType.Absolute;
                 UpdateEnabledStatus();
             }
         }
@@ -238,13 +239,13 @@ namespace GarbeNo.Stamp.Controls
         /// </summary>
         private string GetPostfix()
         {
-            if(element.SizeType == SizeType.ABSOLUTE)
+            if(element.SizeType == SizeType.Absolute)
             {
                 switch(element.StampDefinition.Unit)
                 {
-                case Unit.CM:
+                case Unit.Cm:
                     return "cm";
-                case Unit.INCH:
+                case Unit.Inch:
                     return "\"";
                 default:
                     return string.Empty;
@@ -304,7 +305,7 @@ namespace GarbeNo.Stamp.Controls
 
             switch(element.SizeType)
             {
-            case SizeType.ABSOLUTE:  
+            case SizeType.Absolute:  
                 // entered size is in 'Unit', convert to points
                 s = StampDefinition.PointsToValue(element.StampDefinition.Unit, size);
                 break;
@@ -329,7 +330,7 @@ namespace GarbeNo.Stamp.Controls
 
             switch(sizeType)
             {
-            case SizeType.ABSOLUTE:  
+            case SizeType.Absolute:  
                 // entered size is in 'Unit', convert to points
                 return StampDefinition.ValueToPoints(element.StampDefinition.Unit, size);
             default:

@@ -136,7 +136,7 @@ namespace GarbeNo.Stamp.Controls
 
 		private void rbRelative_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if(position != null && rbRelative.Checked) position.PositionType = Core.PositionType.Relative;
+			if(position != null && rbRelative.Checked) position.PositionType = Core.PositionType.Percentage;
 		}
 
 		private void StampDocument_StampChanged(object sender, GarbeNo.Stamp.Core.StampChange change)
