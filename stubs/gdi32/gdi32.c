@@ -17,6 +17,8 @@ typedef int (*SetDashFn)(void *pen, int style);
 typedef int (*DeletePenFn)(void *pen);
 typedef int (*DrawRectFn)(void *graphics, void *pen, int x, int y, int width, int height);
 typedef int (*DrawLinesFn)(void *graphics, void *pen, const POINT *points, int count);
+typedef int (*ReleaseDCFn)(void *graphics, void *hdc);
+typedef int (*GetDCFn)(void *graphics, void **hdc);
 
 enum { UnitPixel = 2, PS_SOLID = 0, NULL_BRUSH = 5 };
 
@@ -81,16 +83,37 @@ void *SelectObject(void *hdc, void *handle)
     return old;
 }
 
+/*
+ * While its device context is handed out, libgdiplus refuses to draw on the graphics: it is given
+ * back for the drawing and taken out again, as the caller still holds it.
+ */
+static void *beginDrawing(void *hdc)
+{
+    ((ReleaseDCFn)gdiplus("GdipReleaseDC"))(hdc, hdc);
+    return hdc;
+}
+
+static void endDrawing(void *hdc)
+{
+    void *again;
+    ((GetDCFn)gdiplus("GdipGetDC"))(hdc, &again);
+}
+
 /* Only the outline: the designer selects the null brush. */
 void Rectangle(void *hdc, int x1, int y1, int x2, int y2)
 {
-    if (selectedPen != NULL)
-        ((DrawRectFn)gdiplus("GdipDrawRectangleI"))(hdc, selectedPen->gpPen, x1, y1, x2 - x1, y2 - y1);
+    if (selectedPen == NULL)
+        return;
+    ((DrawRectFn)gdiplus("GdipDrawRectangleI"))(beginDrawing(hdc), selectedPen->gpPen, x1, y1, x2 - x1, y2 - y1);
+    endDrawing(hdc);
 }
 
 int Polyline(void *hdc, const POINT *points, int count)
 {
+    int status;
     if (selectedPen == NULL || count < 2)
         return 0;
-    return ((DrawLinesFn)gdiplus("GdipDrawLinesI"))(hdc, selectedPen->gpPen, points, count) == 0;
+    status = ((DrawLinesFn)gdiplus("GdipDrawLinesI"))(beginDrawing(hdc), selectedPen->gpPen, points, count);
+    endDrawing(hdc);
+    return status == 0;
 }

@@ -20,10 +20,10 @@ namespace GarbeNo.Tests
             return (T)control.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
         }
 
-        internal static void Invoke(object control, string method)
+        internal static void Invoke(object control, string method, EventArgs e = null)
         {
             control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public)
-                .Invoke(control, new object[] { control, EventArgs.Empty });
+                .Invoke(control, new object[] { control, e ?? EventArgs.Empty });
         }
 
         private static T Edit<T>(StampElement element) where T : Control, IElementControl, new()
