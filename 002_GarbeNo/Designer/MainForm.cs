@@ -268,8 +268,8 @@ namespace GarbeNo.Stamp.Designer
 			cmdNext.Enabled = step < EDIT_SETTINGS && (step != SELECT_FILES || documents.Count > 0) && (step != SELECT_STAMP || stamp != null);
 			cmdStamp.Text = stamping ? CANCEL : stamped ? UIConstants.DONE : UIConstants.START;
 			cmdStamp.Enabled = stamping || stamped || (step > SELECT_FILES && documents.Count > 0 && stamp != null);
-			documentsPane.Ready = documents.Count > 0;
-			stampPane.Ready = stamp != null;
+			documentsPane.Ready = stamped;
+			stampPane.Ready = stamped;
 			string[] help = {
 				documents.Count > 0 ? UIConstants.SELECT_FILES_READY_HELP : UIConstants.SELECT_FILES_NOFILES_HELP,
 				stamp != null ? UIConstants.SELECT_STAMPDEF_STAMPDEF_HELP : UIConstants.SELECT_STAMPDEF_NOSTAMPDEF_HELP,
