@@ -90,8 +90,9 @@ namespace GarbeNo.Tests
             Assert.Contains("No mergeproject file", Helpers.Console(dir, "", out code));
             Assert.Equal(255, code & 0xFF); // -1
 
-            Assert.Contains("Stamp 'none.vstamp' could not be loaded", Helpers.Console(dir, "none.vstamp a.pdf", out code));
+            Assert.Contains("Stamp 'none.vstamp' could not be loaded", Helpers.Console(dir, "none.vstamp /LOG bad.log a.pdf", out code));
             Assert.Equal(255, code & 0xFF); // -1
+            Assert.Contains("evaluating on", File.ReadAllText(Path.Combine(dir, "bad.log")));
             File.WriteAllText(Path.Combine(dir, "broken.vstamp"), "<StampDefinition><Elements>");
             Assert.Contains("Stamp 'broken.vstamp' could not be loaded", Helpers.Console(dir, "broken.vstamp a.pdf", out code));
             Assert.Equal(255, code & 0xFF); // -1

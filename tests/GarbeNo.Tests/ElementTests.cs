@@ -10,7 +10,7 @@ namespace GarbeNo.Tests
     /// <summary>Each kind of element and the layout rules, checked on the stamped pages.</summary>
     public class ElementTests
     {
-        private static T Place<T>(T element, double x, double y, double width, double height) where T : StampElement
+        internal static T Place<T>(T element, double x, double y, double width, double height) where T : StampElement
         {
             element.HorizontalPosition.PositionType = PositionType.Absolute;
             element.VerticalPosition.PositionType = PositionType.Absolute;

@@ -8,7 +8,6 @@ using GarbeNo.Stamp.Controls;
 using GarbeNo.Stamp.Core;
 using TallComponents.PDF.ReaderControls;
 using Xunit;
-using SizeType = GarbeNo.Stamp.Core.SizeType;
 
 namespace GarbeNo.Tests
 {
@@ -30,16 +29,7 @@ namespace GarbeNo.Tests
         {
             string pdf = Helpers.MakePdf(Path.Combine(Helpers.TempDir(), "a.pdf"), 3);
             StampDefinition stamp = new StampDefinition();
-            TextStampElement element = new TextStampElement();
-            element.Text = "Drag me";
-            element.FontSize = 12;
-            element.HorizontalPosition.PositionType = PositionType.Absolute;
-            element.VerticalPosition.PositionType = PositionType.Absolute;
-            element.HorizontalPosition.Value = 100;
-            element.VerticalPosition.Value = 100;
-            element.SizeType = SizeType.Absolute;
-            element.Width = 200;
-            element.Height = 50;
+            TextStampElement element = ElementTests.Place(new TextStampElement(), 100, 100, 200, 50);
             stamp.Elements.Add(element);
 
             using (Form form = new Form())

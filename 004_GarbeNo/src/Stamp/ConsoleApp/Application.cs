@@ -33,6 +33,7 @@ namespace GarbeNo.Stamp.ConsoleApp
                 // Opened before the licence banner so the banner also reaches the log; false
                 // truncates an existing file.
                 logFile = new System.IO.StreamWriter(arguments.LogFile, false);
+                logFile.AutoFlush = true;
             }
 
             License license = License.LoadLicense();
@@ -79,7 +80,7 @@ namespace GarbeNo.Stamp.ConsoleApp
             st.ApplyStamp(arguments.Documents, outputSettings);
             if (arguments.Log)
             {
-                // Closed only on this path; the early returns leave the file open.
+                // Closed only on this path; the early returns' lines are already flushed.
                 logFile.Close();
             }
             return 0;
