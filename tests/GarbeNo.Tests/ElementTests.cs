@@ -258,10 +258,13 @@ namespace GarbeNo.Tests
                 Assert.True(Near(bitmap.GetPixel(30, 30), Color.Red));
         }
 
-        [Fact]
-        public void FooterStaysAtTheBottomOfARotatedPage()
+        [Theory]
+        [InlineData(90)]
+        [InlineData(180)]
+        [InlineData(270)]
+        public void FooterStaysAtTheBottomOfARotatedPage(int rotate)
         {
-            string pdf = Helpers.MakePdf(Path.Combine(Helpers.TempDir(), "a.pdf"), 1, rotate: 90);
+            string pdf = Helpers.MakePdf(Path.Combine(Helpers.TempDir(), "a.pdf"), 1, rotate: rotate);
             StampDefinition stamp = new StampDefinition();
             FooterStampElement footer = new FooterStampElement();
             footer.Text = "FOOTER";
@@ -272,10 +275,10 @@ namespace GarbeNo.Tests
 
             using (Bitmap page = Helpers.Render(pdf))
             {
-                Assert.Equal(842, page.Width);
-                Assert.True(Near(page.GetPixel(5, 590), Color.Black));
+                Assert.Equal(rotate == 180 ? 595 : 842, page.Width);
+                Assert.True(Near(page.GetPixel(5, page.Height - 5), Color.Black));
                 Assert.True(Near(page.GetPixel(5, 5), Color.White));
-                Assert.True(Near(page.GetPixel(837, 590), Color.White));
+                Assert.True(Near(page.GetPixel(page.Width - 5, page.Height - 5), Color.White));
             }
         }
     }
