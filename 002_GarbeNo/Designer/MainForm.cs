@@ -420,7 +420,6 @@ namespace GarbeNo.Stamp.Designer
 					document.Open(stream, first.Password);
 				}
 				preview.Document = document;
-				preview.StampDefinition = stamp;
 				preview.DocumentInfo = first;
 			}
 			preview.StampDefinition = stamp;

@@ -15,6 +15,7 @@ namespace TallComponents.PDF.ReaderControls
     {
         private PdfDocument pdf;
         private byte[] data;
+        private bool encrypted;
         private PageCollection pages = new PageCollection();
         private DocumentProperties properties;
 
@@ -55,8 +56,6 @@ namespace TallComponents.PDF.ReaderControls
             }
             properties = new DocumentProperties(pdf.Info);
         }
-
-        private bool encrypted;
 
         /// <summary>Whether a document has been read.</summary>
         public bool HasDocument { get { return pdf != null; } }
