@@ -43,6 +43,21 @@ namespace TallComponents.PDF.ReaderControls
             {
                 pdf = PdfReader.Open(new MemoryStream(bytes), password, PdfDocumentOpenMode.Modify);
             }
+            catch (PdfReaderException ex) when (ex.Message.IndexOf("owner password", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                // PDFsharp changes a protected file only when opened with its owner password; one
+                // opened with its user password gets its pages and information in a new document.
+                PdfDocument source = PdfReader.Open(new MemoryStream(bytes), password, PdfDocumentOpenMode.Import);
+                pdf = new PdfDocument();
+                foreach (PdfPage page in source.Pages)
+                {
+                    pdf.AddPage(page);
+                }
+                pdf.Info.Title = source.Info.Title;
+                pdf.Info.Author = source.Info.Author;
+                pdf.Info.Subject = source.Info.Subject;
+                pdf.Info.Keywords = source.Info.Keywords;
+            }
             catch (PdfReaderException ex) when (ex.Message.IndexOf("password", StringComparison.OrdinalIgnoreCase) >= 0)
             {
                 throw new WrongPasswordException(ex.Message, ex);

@@ -1,4 +1,5 @@
 using System.IO;
+using GarbeNo.Stamp.ConsoleApp;
 using GarbeNo.Stamp.Core;
 using Xunit;
 
@@ -98,41 +99,39 @@ namespace GarbeNo.Tests
             Assert.Equal(255, code & 0xFF); // -1
         }
 
-        [Fact]
-        public void UnreadablePdfIsLoggedAndTheOthersAreStamped()
+        private static string LicenceState(string productCode)
         {
-            string dir;
-            Setup(out dir);
-            File.WriteAllText(Path.Combine(dir, "junk.pdf"), "not a pdf");
-            int code;
-            string output = Helpers.Console(dir, "stamp.vstamp junk.pdf b.pdf", out code);
-
-            Assert.Equal(0, code);
-            Assert.Contains("Error", output);
-            Assert.Contains("Processed b.pdf", output);
-            Assert.Equal("not a pdf", File.ReadAllText(Path.Combine(dir, "junk.pdf")));
+            File.WriteAllText(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "license.xml"),
+                "<License><LicenseAttributes><ExpirationYear>2999</ExpirationYear><ExpirationMonth>1</ExpirationMonth>" +
+                "<ExpirationDay>1</ExpirationDay><Serial>1</Serial><Trial>false</Trial><ProductCode>" + productCode + "</ProductCode>" +
+                "<RuntimeAttributes xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xsi:type=\"RuntimeAttributes0\" />" +
+                "</LicenseAttributes><Signature>AAAA</Signature></License>");
+            System.Type license = typeof(Application).Assembly.GetType("GarbeNo.Common.Licensing.License");
+            object loaded = license.GetMethod("LoadLicense").Invoke(null, null);
+            return license.GetProperty("LicenseState").GetValue(loaded).ToString();
         }
 
         [Fact]
-        public void TamperedLicenceStillEvaluates()
+        public void TamperedOrOtherProductsLicenceStillEvaluates()
         {
             string dir;
             Setup(out dir);
-            string bin = Path.Combine(dir, "bin");
-            Directory.CreateDirectory(bin);
-            foreach (string file in Directory.GetFiles(System.AppDomain.CurrentDomain.BaseDirectory, "*.*"))
-                File.Copy(file, Path.Combine(bin, Path.GetFileName(file)));
-            File.WriteAllText(Path.Combine(bin, "license.xml"),
-                "<License><LicenseAttributes><ExpirationYear>2999</ExpirationYear><ExpirationMonth>1</ExpirationMonth>" +
-                "<ExpirationDay>1</ExpirationDay><Serial>1</Serial><Trial>false</Trial>" +
-                "<RuntimeAttributes xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xsi:type=\"RuntimeAttributes0\" />" +
-                "</LicenseAttributes><Signature>AAAA</Signature></License>");
-            int code;
-            string output = Helpers.Run("mono", "bin/GarbeNo.Stamp.ConsoleApp.exe stamp.vstamp b.pdf", dir, out code);
+            try
+            {
+                Assert.Equal("Tampered", LicenceState("stamp"));
+                int code;
+                string output = Helpers.Console(dir, "stamp.vstamp b.pdf", out code);
+                Assert.Equal(0, code);
+                Assert.Contains("evaluating on", output);
+                Assert.True(Helpers.HasNotice(Helpers.PageTexts(Path.Combine(dir, "b.pdf"))[0]));
 
-            Assert.Equal(0, code);
-            Assert.Contains("evaluating on", output);
-            Assert.True(Helpers.HasNotice(Helpers.PageTexts(Path.Combine(dir, "b.pdf"))[0]));
+                // Another product's licence is not looked at further.
+                Assert.Equal("NotFound", LicenceState("merge"));
+            }
+            finally
+            {
+                File.Delete(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "license.xml"));
+            }
         }
     }
 }

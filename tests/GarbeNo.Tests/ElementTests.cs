@@ -174,17 +174,30 @@ namespace GarbeNo.Tests
             Assert.Equal(106.07f, diagonal.Width, 1);
             Assert.Equal(106.07f, diagonal.Height, 1);
 
-            // A turned, centred page-relative element stays in the middle of the page.
+            // A turned, centred page-relative element keeps its size in the middle of the page.
+            TallComponents.PDF.Page page = OpenPage();
             TextStampElement element = new TextStampElement();
             element.SizeType = SizeType.PageRelative;
             element.Width = 50;
             element.Height = 10;
-            element.Rotation = 30;
+            element.Rotation = 180;
             element.HorizontalPosition.Anchor = Anchor.Centered;
             element.VerticalPosition.Anchor = Anchor.Centered;
-            PointF centre = element.GetElementEdges(OpenPage(), new ProcessVariables(0, 1)).Center();
-            Assert.Equal(297.5f, centre.X, 1);
-            Assert.Equal(421f, centre.Y, 1);
+            Edges edges = element.GetElementEdges(page, new ProcessVariables(0, 1));
+            Assert.Equal(297.5f, edges.Size().Width, 1);
+            Assert.Equal(84.2f, edges.Size().Height, 1);
+            Assert.Equal(297.5f, edges.Center().X, 1);
+            Assert.Equal(421f, edges.Center().Y, 1);
+
+            // One whose turned footprint would overflow the page is scaled down to fit on it.
+            element.Width = 100;
+            element.Height = 100;
+            element.Rotation = 30;
+            edges = element.GetElementEdges(page, new ProcessVariables(0, 1));
+            Assert.Equal(595f, edges.Size().Width, 0);
+            Assert.InRange(edges.Top(), 0f, 842f);
+            Assert.InRange(edges.Bottom(), 0f, 842f);
+            Assert.Equal(421f, edges.Center().Y, 1);
         }
 
         [Fact]

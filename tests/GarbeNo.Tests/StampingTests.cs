@@ -42,6 +42,30 @@ namespace GarbeNo.Tests
             Assert.Contains("change:yes", info);
         }
 
+        [Fact]
+        public void PdfWithOnlyAnOwnerPasswordIsStampedWithTheNewSettings()
+        {
+            string pdf = Helpers.MakePdf(Path.Combine(Helpers.TempDir(), "a.pdf"), 1);
+            StampDefinition first = Helpers.TextStamp("FIRST");
+            first.SecuritySettings = new SecuritySettings();
+            first.SecuritySettings.OwnerPassword = "one";
+            first.SecuritySettings.Print = false;
+            Helpers.Stamp(first, pdf);
+            StampDefinition second = Helpers.TextStamp("SECOND");
+            second.SecuritySettings = new SecuritySettings();
+            second.SecuritySettings.OwnerPassword = "two";
+            second.SecuritySettings.CopyExtract = false;
+            Helpers.Stamp(second, pdf);
+
+            string page = Helpers.PageTexts(pdf)[0];
+            Assert.Contains("FIRST", page);
+            Assert.Contains("SECOND", page);
+            int code;
+            string info = Helpers.Run("pdfinfo", "a.pdf", Path.GetDirectoryName(pdf), out code);
+            Assert.Contains("print:yes", info);
+            Assert.Contains("copy:no", info);
+        }
+
         [Theory]
         [InlineData(Destination.All, null, "1,2,3,4,5")]
         [InlineData(Destination.Odd, null, "1,3,5")]

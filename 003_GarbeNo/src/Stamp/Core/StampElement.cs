@@ -515,14 +515,15 @@ namespace GarbeNo.Stamp.Core {
 				// determine if size is too large for the page
 				double xRatio = rotatedBox.Width / size.Width;
 				double yRatio = rotatedBox.Height / size.Height;
-				// The smaller of the two ratios is chosen, and the box becomes the rotated bounds
-				// divided by it, so one rotated side matches the matching page side.
-				double ratio = Math.Min(xRatio, yRatio);
+				// The larger of the two ratios tells how far the rotated footprint overflows the page;
+				// a box whose footprint fits keeps its size.
+				double ratio = Math.Max(xRatio, yRatio);
 				// check for page relative boxes to apply.
-				if (SizeType == SizeType.PageRelative) {
+				if (SizeType == SizeType.PageRelative && ratio > 1) {
 					// determine a downsize ratio
-					boxSize.Width = (float)(rotatedBox.Width / ratio);
-					boxSize.Height = (float)(rotatedBox.Height / ratio);
+					boxSize.Width = (float)(boxSize.Width / ratio);
+					boxSize.Height = (float)(boxSize.Height / ratio);
+					rotatedBox = CalcRotatedBoundingBox(boxSize, Rotation);
 				}
 			} else {
 				rotatedBox = boxSize;

@@ -57,6 +57,12 @@ namespace GarbeNo.Common.Licensing
 				document.Load(path);
 				LicenseAttributes attributes = new LicenseAttributes();
 				attributes.Load(document.DocumentElement.SelectSingleNode("LicenseAttributes"));
+				// A licence of another of the maker's products is no licence for this one.
+				if (attributes.ProductCode != ProductCodes.STAMP && attributes.ProductCode != ProductCodes.STAMP_IE)
+				{
+					license.licenseState = LicenseState.NotFound;
+					return license;
+				}
 				byte[] signature = Convert.FromBase64String(XmlUtil.NodeText(document.DocumentElement, "Signature", ""));
 				if (!Verify(attributes.ToByteArray(), signature))
 				{
