@@ -3,7 +3,6 @@
 // growing upwards; a child is placed relative to its parent collection, and rotation is in degrees,
 // clockwise about the shape's origin.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -54,7 +53,7 @@ namespace TallComponents.PDF.Shapes
         }
     }
 
-    public class ShapeCollection : Shape, IEnumerable
+    public class ShapeCollection : Shape
     {
         private readonly List<Shape> shapes = new List<Shape>();
 
@@ -86,11 +85,6 @@ namespace TallComponents.PDF.Shapes
         {
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return shapes.GetEnumerator();
-        }
-
         internal override void Draw(XGraphics gfx, double opacity, XSize parent)
         {
             XGraphicsState state = gfx.Save();
@@ -106,14 +100,6 @@ namespace TallComponents.PDF.Shapes
     /// <summary>One line of text; (X, Y) is the bottom-left corner of the line.</summary>
     public class TextShape : Shape
     {
-        public TextShape()
-        {
-            Text = "";
-            Font = Font.Helvetica;
-            FontSize = 12;
-            TextColor = System.Drawing.Color.Black;
-        }
-
         public string Text { get; set; }
         public Font Font { get; set; }
         public double FontSize { get; set; }
@@ -139,14 +125,6 @@ namespace TallComponents.PDF.Shapes
 
     public class Fragment
     {
-        public Fragment()
-        {
-            Text = "";
-            Font = Font.Helvetica;
-            FontSize = 12;
-            TextColor = System.Drawing.Color.Black;
-        }
-
         public bool PreserveWhiteSpace { get; set; }
         public string Text { get; set; }
         public bool Bold { get; set; }

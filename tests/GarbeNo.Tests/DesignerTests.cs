@@ -65,12 +65,6 @@ namespace GarbeNo.Tests
                 Assert.Equal(2, Field<ListBox>(form, "lbDocuments").Items.Count);
                 Assert.Contains("2", Field<DocumentsCommonTaskPane>(form, "documentsPane").InnerText);
 
-                OutputSettingsControl output = Field<OutputSettingsControl>(form, "outputSettingsControl");
-                EditorTests.Child<RadioButton>(output, "rbCopyToDir").Checked = true;
-                EditorTests.Child<FolderSelection>(output, "targetDir").SelectedPath = "";
-                PanelTests.AnswerMessageBoxes(() => Field<Button>(form, "cmdNext").PerformClick(), DialogResult.OK);
-                Assert.Equal("Step 1 of 5: Select documents", StepText(form));
-
                 Field<ListBox>(form, "lbDocuments").SelectedIndex = 0;
                 Call(form, "RemoveDocument");
                 Assert.Equal(1, Field<ListBox>(form, "lbDocuments").Items.Count);

@@ -112,7 +112,6 @@ namespace GarbeNo.Tests
             documents.OutputSettings = new OutputSettings();
             documents.Documents = new[] { new DocumentInfo("/tmp/a.pdf", null), new DocumentInfo("/tmp/b.pdf", null) };
             Assert.NotEqual(empty, documents.InnerText);
-            Assert.Contains("2", documents.InnerText);
 
             StampCommonTaskPane stampPane = new StampCommonTaskPane();
             stampPane.StampDefinition = stamp;

@@ -182,8 +182,8 @@ namespace GarbeNo.Stamp.Controls
 		{
 			if (element != null)
 			{
-				// Whatever size the selection returns is stored as is. This control applies no
-				// range check.
+				// The size the selection returns is stored in whole points, a fraction dropped. This
+				// control applies no range check.
 				element.FontSize = (int)fontSizeSelection.Value;
 			}
 		}
