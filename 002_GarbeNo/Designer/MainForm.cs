@@ -187,6 +187,7 @@ namespace GarbeNo.Stamp.Designer
 
 		private void EditStampPage()
 		{
+			pages[EDIT_STAMP].Controls.AddRange(new Control[] { preview, elementTasks, elementPanel });
 			elementTasks.Title = "Stamp elements";
 			elementTasks.Dock = DockStyle.Left;
 			elementTasks.Width = 170;
@@ -205,7 +206,6 @@ namespace GarbeNo.Stamp.Designer
 			elementPanel.AutoScroll = true;
 			preview.Dock = DockStyle.Fill;
 			preview.CurrentElementChanged += delegate { ShowEditors(); };
-			pages[EDIT_STAMP].Controls.AddRange(new Control[] { preview, elementTasks, elementPanel });
 		}
 
 		private void EditSettingsPage()
@@ -224,7 +224,14 @@ namespace GarbeNo.Stamp.Designer
 			logFilesTab.Dock = DockStyle.Fill;
 			logFilesTab.DocumentDoubleClick += delegate(object sender, DocumentInfo document)
 			{
-				System.Diagnostics.Process.Start(document.Path);
+				try
+				{
+					System.Diagnostics.Process.Start(document.Path);
+				}
+				catch (Exception ex)
+				{
+					ShowOpenFailed(document.Path, ex);
+				}
 			};
 			pages[PROCESS].Controls.Add(logFilesTab);
 		}
@@ -363,16 +370,44 @@ namespace GarbeNo.Stamp.Designer
 			}
 			else if (path != null)
 			{
-				SetStamp(StampDefinition.Load(path));
+				StampDefinition listed = LoadStamp(path);
+				if (listed != null)
+				{
+					SetStamp(listed);
+				}
 			}
 		}
 
 		private void OpenStamp(string path)
 		{
-			StampDefinition opened = StampDefinition.Load(path);
-			stampList.Add(opened, opened.Path, false);
-			SetStamp(opened);
-			stampList.SelectedDefinitionPath = opened.Path;
+			StampDefinition opened = LoadStamp(path);
+			if (opened != null)
+			{
+				stampList.Add(opened, opened.Path, false);
+				SetStamp(opened);
+				stampList.SelectedDefinitionPath = opened.Path;
+			}
+		}
+
+		/// <summary>
+		/// The stamp in the file, or null once the user is told why it can't be read.
+		/// </summary>
+		private StampDefinition LoadStamp(string path)
+		{
+			try
+			{
+				return StampDefinition.Load(path);
+			}
+			catch (Exception ex)
+			{
+				ShowOpenFailed(path, ex);
+				return null;
+			}
+		}
+
+		private void ShowOpenFailed(string path, Exception ex)
+		{
+			MessageBox.Show(this, string.Format(UIConstants.OPEN_FAILED_MSG, path, ex.Message));
 		}
 
 		private void SetStamp(StampDefinition value)
@@ -415,9 +450,19 @@ namespace GarbeNo.Stamp.Designer
 			if (!ReferenceEquals(preview.DocumentInfo, first))
 			{
 				Document document = new Document();
-				using (Stream stream = File.OpenRead(first.Path))
+				try
 				{
-					document.Open(stream, first.Password);
+					using (Stream stream = File.OpenRead(first.Path))
+					{
+						document.Open(stream, first.Password);
+					}
+				}
+				catch (Exception ex)
+				{
+					// Stamping from the step before still logs this document and stamps the others.
+					ShowOpenFailed(first.Path, ex);
+					ShowStep(SELECT_STAMP);
+					return;
 				}
 				preview.Document = document;
 				preview.DocumentInfo = first;
@@ -473,7 +518,11 @@ namespace GarbeNo.Stamp.Designer
 		private void ShowEditors()
 		{
 			StampElement element = preview.CurrentElement;
-			elementPanel.Controls.Clear();
+			// Each editor listens to the stamp until it is disposed.
+			while (elementPanel.Controls.Count > 0)
+			{
+				elementPanel.Controls[0].Dispose();
+			}
 			if (element == null)
 			{
 				return;
@@ -494,6 +543,11 @@ namespace GarbeNo.Stamp.Designer
 			if (element is HeaderStampElement || element is FooterStampElement)
 			{
 				editors.AddRange(new Control[] { new ElementHorizontalPositionControl(), new ElementVerticalMarginControl() });
+			}
+			else if (element is BackgroundImageStampElement || element is BackgroundPDFStampElement
+				|| element is WatermarkImageStampElement || element is WatermarkPDFStampElement)
+			{
+				editors.AddRange(new Control[] { new ElementAlignmentControl(), new ElementSimpleSizeControl() });
 			}
 			else
 			{

@@ -38,13 +38,12 @@ namespace GarbeNo.Tests
             return form;
         }
 
-        private static void ToStep(MainForm form, int step)
+        private static void ToStep(MainForm form, int step, StampDefinition stamp = null)
         {
             if (step >= 1) Field<Button>(form, "cmdNext").PerformClick();
             if (step >= 2)
             {
-                StampDefinition stamp = Helpers.TextStamp("DESIGNED $[PageNo]");
-                Call(form, "SetStamp", stamp);
+                Call(form, "SetStamp", stamp ?? Helpers.TextStamp("DESIGNED $[PageNo]"));
                 Field<Button>(form, "cmdNext").PerformClick();
             }
             if (step >= 3) Field<Button>(form, "cmdNext").PerformClick();
@@ -101,6 +100,27 @@ namespace GarbeNo.Tests
         }
 
         [Fact]
+        public void UnreadableStampOrFirstDocumentIsShownAndStepTwoStays()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                string dir = Helpers.TempDir();
+                File.WriteAllText(Path.Combine(dir, "bad.pdf"), "not a pdf");
+                Call(form, "AddDocuments", (object)new[] { Path.Combine(dir, "bad.pdf"), Helpers.MakePdf(Path.Combine(dir, "b.pdf"), 1) });
+                ToStep(form, 1);
+                string file = Path.Combine(dir, "cut.vstamp");
+                File.WriteAllText(file, "<?xml version=\"1.0\"?><StampDefinition><Elements>");
+                Assert.Contains("cut.vstamp", PanelTests.AnswerMessageBoxes(() => Call(form, "OpenStamp", file), DialogResult.OK));
+                Assert.False(Field<Button>(form, "cmdNext").Enabled);
+
+                Call(form, "SetStamp", Helpers.TextStamp("x"));
+                Assert.Contains("bad.pdf", PanelTests.AnswerMessageBoxes(() => Field<Button>(form, "cmdNext").PerformClick(), DialogResult.OK));
+                Assert.Equal("Step 2 of 5: Select stamp definition", StepText(form));
+            }
+        }
+
+        [Fact]
         public void EditStampStep()
         {
             string dir;
@@ -122,7 +142,12 @@ namespace GarbeNo.Tests
                 Call(form, "AddFileElementFromPath", Helpers.SolidPng(Path.Combine(dir, "w.png"), System.Drawing.Color.Blue, 8, 8),
                     new WatermarkPDFStampElement(), new WatermarkImageStampElement());
                 Assert.IsType<WatermarkImageStampElement>(stamp.Elements[2]);
-                Assert.Contains(typeof(ElementImageFileControl), Array.ConvertAll(ControlsOf(panel), c => c.GetType()));
+                Type[] editors = Array.ConvertAll(ControlsOf(panel), c => c.GetType());
+                Assert.Contains(typeof(ElementImageFileControl), editors);
+                Assert.Contains(typeof(ElementAlignmentControl), editors);
+                Assert.DoesNotContain(typeof(ElementSizeControl), editors);
+                EditorTests.Child<RadioButton>(Array.Find(ControlsOf(panel), c => c is ElementSimpleSizeControl), "rbFitToWidth").Checked = true;
+                Assert.Equal(GarbeNo.Stamp.Core.SizeType.FitToWidth, stamp.Elements[2].SizeType);
 
                 EditorTests.Invoke(tasks[7], "OnClick");
                 Assert.Equal(2, stamp.Elements.Count);
@@ -143,16 +168,25 @@ namespace GarbeNo.Tests
             string dir;
             using (MainForm form = Open(out dir))
             {
-                ToStep(form, 3);
+                StampDefinition stamp = Helpers.TextStamp("secured");
+                stamp.SecuritySettings = new SecuritySettings();
+                stamp.SecuritySettings.UserPassword = "u";
+                stamp.SecuritySettings.OwnerPassword = "o";
+                stamp.SecuritySettings.Print = false;
+                ToStep(form, 3, stamp);
                 Assert.Equal("Step 4 of 5: Edit settings", StepText(form));
-                StampDefinition stamp = Field<StampMetaInformationControl>(form, "metaControl").StampDefinition;
-                Assert.Same(stamp, Field<SecurityOptionsControl>(form, "securityControl").StampDefinition);
+                Assert.Same(stamp, Field<StampMetaInformationControl>(form, "metaControl").StampDefinition);
                 Assert.False(Field<Button>(form, "cmdNext").Enabled);
 
-                EditorTests.Child<CheckBox>(Field<SecurityOptionsControl>(form, "securityControl"), "cbSecurity").Checked = true;
+                // The stamp keeps its own security settings, and the fields show them.
+                SecuritySettingsControl settings = EditorTests.Child<SecuritySettingsControl>(Field<SecurityOptionsControl>(form, "securityControl"), "settings");
+                Assert.Equal("o", stamp.SecuritySettings.OwnerPassword);
+                Assert.False(stamp.SecuritySettings.Print);
+                Assert.Equal("u", EditorTests.Child<TextBox>(settings, "tbUserPassword").Text);
+
+                EditorTests.Child<TextBox>(settings, "tbOwnerPassword").Text = "";
                 PanelTests.AnswerMessageBoxes(() => Field<Button>(form, "cmdStamp").PerformClick(), DialogResult.OK);
                 Assert.Equal("Step 4 of 5: Edit settings", StepText(form));
-                Assert.NotNull(stamp.SecuritySettings);
             }
         }
 

@@ -11,7 +11,7 @@ namespace GarbeNo.Tests
     /// <summary>The settings controls, the result list, the stamp list and the task panes.</summary>
     public class PanelTests
     {
-        /// <summary>Runs action, answering each message box it shows with answer; gives the boxes' texts.</summary>
+        /// <summary>Runs action, answering each message box it shows with answer; gives the boxes' texts (Mono's message box form).</summary>
         internal static string AnswerMessageBoxes(System.Action action, DialogResult answer)
         {
             string texts = "";
@@ -23,7 +23,7 @@ namespace GarbeNo.Tests
                 {
                     if (form.GetType().Name.Contains("MessageBox"))
                     {
-                        foreach (Control control in form.Controls) texts += control.Text + "|";
+                        texts += form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form) + "|";
                         form.DialogResult = answer;
                         form.Close();
                         break;

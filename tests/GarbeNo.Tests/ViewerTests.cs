@@ -90,6 +90,15 @@ namespace GarbeNo.Tests
 
                 drag(client(120, 120), client(120, 320));
                 Assert.NotEqual(0, element.Rotation);
+
+                // A fit-to-width element is resized in percent of the page width.
+                element.Rotation = 0;
+                element.Text = "WIDE";
+                element.SizeType = GarbeNo.Stamp.Core.SizeType.FitToWidth;
+                element.Width = 50;
+                Edges edges = element.GetElementEdges(EditorTests.Child<TallComponents.PDF.Page>(page, "viewerPage"), new ProcessVariables(0, 1));
+                drag(client(edges.Right(), edges.Center().Y), client(edges.Right() + 59.5f, edges.Center().Y));
+                Assert.Equal(60, element.Width, 0);
                 form.Close();
             }
         }

@@ -353,7 +353,9 @@ namespace GarbeNo.Stamp.Controls {
                 if(!ReferenceEquals(currentElement, value)) {
                     currentElement = value;
                     FireCurrentElementChanged();
-                    Invalidate(true);
+                    // The viewer sits in viewerPane, and Mono passes Invalidate(true) on to direct
+                    // children only.
+                    viewerPane.Invalidate(true);
                 }
             }
         }
@@ -883,13 +885,15 @@ namespace GarbeNo.Stamp.Controls {
         /// <summary>
         /// Converts a document-space length into the element's size unit. For example, a delta of
         /// 30 on a 600-wide page is 5 (percent) for PageRelative. With an element size of 200 it is
-        /// 15 for ElementRelative. Any other SizeType throws.
+        /// 15 for ElementRelative. FitToWidth and FitToHeight are percentages of the page as well.
         /// </summary>
         private static float PointsToSize(SizeType type, double pageSize, float elementSize, float value) {
             switch(type) {
                 case SizeType.Absolute:
                     return value;
                 case SizeType.PageRelative:
+                case SizeType.FitToWidth:
+                case SizeType.FitToHeight:
                     return (float) (value * 100.0f / pageSize);
                 case SizeType.ContentRelative:
                     return value * 100.0f / elementSize;

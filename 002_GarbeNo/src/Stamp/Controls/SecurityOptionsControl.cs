@@ -125,10 +125,10 @@ namespace GarbeNo.Stamp.Controls
                 this.stamp = value;
                 if(value != null)
                 {
-                    this.cbSecurity.Checked = value.SecuritySettings != null;
-                    // This runs after Checked is set, so the inner control ends up showing the
-                    // stamp's own settings object.
+                    // Set before Checked, whose handler then hands the stamp its own settings
+                    // object back rather than the inner control's previous one.
                     this.settings.SecuritySettings = value.SecuritySettings;
+                    this.cbSecurity.Checked = value.SecuritySettings != null;
                 }
                 else
                 {

@@ -141,6 +141,10 @@ namespace GarbeNo.Stamp.Controls
             if(stamp != null)
             {
                 string stampDesc = stamp.StampInformation.Description;
+                if(string.IsNullOrEmpty(stampDesc))
+                {
+                    stampDesc = NEW_STAMP_MSG;
+                }
 				// For example, a pending stamp on three documents gives 2 + 1 = 3, the pending
 				// plural message. A null or empty document list counts as plural.
 				int key = (ready ? 0 : 2) +

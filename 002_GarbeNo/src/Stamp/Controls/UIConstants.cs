@@ -18,6 +18,7 @@ namespace GarbeNo.Stamp.Controls
 		/// {0} is the file name and {1} the reason, worded to follow "because".
 		/// </summary>
 		public const string SAVE_FAILED_MSG = "The file '{0}' cannot be saved, because {1}.";
+		public const string OPEN_FAILED_MSG = "The file '{0}' cannot be opened, because {1}.";
 
 		public const string SELECT_FILES_TITLE = "Select documents";
 		public const string SELECT_STAMP_TITLE = "Select stamp definition";
