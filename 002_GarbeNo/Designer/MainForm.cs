@@ -460,8 +460,8 @@ namespace GarbeNo.Stamp.Designer
 				catch (Exception ex)
 				{
 					// Stamping from the step before still logs this document and stamps the others.
-					ShowOpenFailed(first.Path, ex);
 					ShowStep(SELECT_STAMP);
+					ShowOpenFailed(first.Path, ex);
 					return;
 				}
 				preview.Document = document;
