@@ -518,7 +518,8 @@ namespace GarbeNo.Stamp.Designer
 		private void ShowEditors()
 		{
 			StampElement element = preview.CurrentElement;
-			// Each editor listens to the stamp until it is disposed.
+			// The editors have no way to stop listening to the stamp; disposed, they at least free
+			// their windows.
 			while (elementPanel.Controls.Count > 0)
 			{
 				elementPanel.Controls[0].Dispose();

@@ -8,9 +8,9 @@ namespace GarbeNo.Tests
     /// <summary>The console program, run as a user runs it.</summary>
     public class ConsoleTests
     {
-        private static string Setup(out string dir)
+        private static string Setup()
         {
-            dir = Helpers.TempDir();
+            string dir = Helpers.TempDir();
             Helpers.MakePdf(Path.Combine(dir, "a.pdf"), 2, title: "Alpha");
             Helpers.MakePdf(Path.Combine(dir, "b.pdf"), 1);
             Helpers.TextStamp("P$[PageNo]/$[Pages] $[FileName] $[Title]").SaveAs(Path.Combine(dir, "stamp.vstamp"));
@@ -20,8 +20,7 @@ namespace GarbeNo.Tests
         [Fact]
         public void StampsInPlaceKeepingBackups()
         {
-            string dir;
-            Setup(out dir);
+            string dir = Setup();
             int code;
             string output = Helpers.Console(dir, "stamp.vstamp a.pdf b.pdf", out code);
 
@@ -41,8 +40,7 @@ namespace GarbeNo.Tests
         [Fact]
         public void DirWritesCopiesIntoANewFolder()
         {
-            string dir;
-            Setup(out dir);
+            string dir = Setup();
             byte[] original = File.ReadAllBytes(Path.Combine(dir, "a.pdf"));
             int code;
             Helpers.Console(dir, "stamp.vstamp /DIR out a.pdf", out code);
@@ -56,8 +54,7 @@ namespace GarbeNo.Tests
         [Fact]
         public void LogQuietAndVerboseLevels()
         {
-            string dir;
-            Setup(out dir);
+            string dir = Setup();
             int code;
             string quiet = Helpers.Console(dir, "stamp.vstamp /Q /LOG run.log a.pdf", out code);
             Assert.Equal(0, code);
@@ -79,8 +76,7 @@ namespace GarbeNo.Tests
         [Fact]
         public void BadCommandLinesAndStampsExitWithMinusOne()
         {
-            string dir;
-            Setup(out dir);
+            string dir = Setup();
             int code;
             Assert.Contains("/H|/HELP|/?", Helpers.Console(dir, "/H", out code));
             Assert.Equal(255, code & 0xFF); // -1
@@ -114,8 +110,7 @@ namespace GarbeNo.Tests
         [Fact]
         public void TamperedOrOtherProductsLicenceStillEvaluates()
         {
-            string dir;
-            Setup(out dir);
+            string dir = Setup();
             try
             {
                 Assert.Equal("Tampered", LicenceState("stamp"));
