@@ -61,6 +61,8 @@ namespace GarbeNo.Tests
             Assert.Equal("", quiet.Trim());
             string log = File.ReadAllText(Path.Combine(dir, "run.log"));
             Assert.Contains("Processed a.pdf", log);
+            Assert.Equal("", Helpers.Console(dir, "stamp.vstamp /Q b.pdf", out code).Trim());
+            Assert.Equal(0, code);
 
             string errorsOnly = Helpers.Console(dir, "stamp.vstamp /V 1 missing.pdf b.pdf", out code);
             Assert.Equal(0, code);

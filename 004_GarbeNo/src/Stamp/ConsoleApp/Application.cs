@@ -19,10 +19,18 @@ namespace GarbeNo.Stamp.ConsoleApp
         static int Main(string[] args)
         {
             // Exit code 0 means the stamp was applied; -1 means a bad command line or a stamp that
-            // would not load.
-            int resultCode = Run(args);
-
-            return resultCode;
+            // would not load. The log is closed on every way out of Run.
+            try
+            {
+                return Run(args);
+            }
+            finally
+            {
+                if (logFile != null)
+                {
+                    logFile.Close();
+                }
+            }
         }
 
         private static int Run(string[] args)
@@ -78,11 +86,6 @@ namespace GarbeNo.Stamp.ConsoleApp
                 new StampFinishedDocumentDelegate(stamp_StampFinishedDocument);
             // Runs synchronously; the handlers above report each document.
             st.ApplyStamp(arguments.Documents, outputSettings);
-            if (arguments.Log)
-            {
-                // Closed only on this path; the early returns' lines are already flushed.
-                logFile.Close();
-            }
             return 0;
         }
 

@@ -89,8 +89,8 @@ namespace GarbeNo.Stamp.ConsoleApp
                             continue;
                         case CLO_Q:
                         case CLO_QUIET:
+                            // Takes no value, so the argument after it is read as if /Q were not there.
                             mQuiet = true;
-                            currentSwitch = CLO_QUIET;
                             continue;
                         case CLO_H:
                         case CLO_HELP:
@@ -163,8 +163,8 @@ namespace GarbeNo.Stamp.ConsoleApp
                 }
                 else
                 {
-                    // Reached after /Q or /P, which take no value; parsing continues and later
-                    // files are still added.
+                    // Reached after /P, which takes no value; parsing continues and later files
+                    // are still added.
                     ShowInvalidCommandLine(string.Format("Command {0} does not accept any arguments.", currentSwitch));
                 }
             }
