@@ -71,8 +71,10 @@ namespace GarbeNo.Stamp.Core {
 		/// <param name="vars">State variables to apply in content expansion</param>
 		/// <returns>The size of the image in points.</returns>
 		protected override SizeF GetContentSize(SizeF pageSize, VisualPage page, ProcessVariables vars) {
-			// Each size query decodes the bitmap again just to refresh sizeCache.
-			if (LoadBitmap() != null) {
+			// Each size query decodes the bitmap again just to refresh sizeCache, and frees it.
+			Bitmap bitmap = LoadBitmap();
+			if (bitmap != null) {
+				bitmap.Dispose();
 				return sizeCache;
 			} else {
 				return new SizeF();

@@ -408,8 +408,9 @@ namespace GarbeNo.Stamp.Core {
 		public bool Contains(Page page, ProcessVariables vars, float x, float y) {
 			// The hit test uses the rotated outline from GetElementEdges, so a point inside the
 			// unrotated rectangle but outside the rotated one is rejected.
-			GraphicsPath path = GetElementEdges(page, vars).ToPath();
-			return path.IsVisible(x, y);
+			using (GraphicsPath path = GetElementEdges(page, vars).ToPath()) {
+				return path.IsVisible(x, y);
+			}
 		}
 
 		/// <summary>
@@ -424,10 +425,11 @@ namespace GarbeNo.Stamp.Core {
 			// Uses the same size, position and rotation steps as ApplyStamp so the edges match
 			// what is stamped.
 			CalcTopLeftAndSize(new VisualPage(page), out boxSize, out topLeft, vars);
-			Matrix rt = RotateTopLeftMatrix(boxSize, topLeft);
-			PointF[] sizePoints = SizePoints(boxSize);
-			rt.TransformPoints(sizePoints);
-			return new Edges(sizePoints);
+			using (Matrix rt = RotateTopLeftMatrix(boxSize, topLeft)) {
+				PointF[] sizePoints = SizePoints(boxSize);
+				rt.TransformPoints(sizePoints);
+				return new Edges(sizePoints);
+			}
 		}
 
 		internal virtual bool RequiresAllDocumentsLoaded() { return false; }
