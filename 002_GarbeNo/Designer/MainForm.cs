@@ -518,8 +518,7 @@ namespace GarbeNo.Stamp.Designer
 		private void ShowEditors()
 		{
 			StampElement element = preview.CurrentElement;
-			// The editors have no way to stop listening to the stamp; disposed, they at least free
-			// their windows.
+			// Disposed, the editors stop listening to the stamp and free their windows.
 			while (elementPanel.Controls.Count > 0)
 			{
 				elementPanel.Controls[0].Dispose();

@@ -2,8 +2,9 @@
  * Stand-in for the Windows gdi32.dll calls that the designer's GdiPlus class makes (SetROP2,
  * CreatePen, DeleteObject, SelectObject, Rectangle, Polyline, GetStockObject). Under Mono,
  * Graphics.GetHdc hands out libgdiplus's GpGraphics pointer, so the pen and the shapes are drawn on
- * it with libgdiplus itself, already loaded in the process. There is no XOR raster mode: the outline
- * is drawn plainly, which is enough where the control repaints before each outline.
+ * it with libgdiplus itself, already loaded in the process. R2_XORPEN is drawn with cairo's
+ * DIFFERENCE operator on the cairo context that heads libgdiplus's graphics: with the white pen the
+ * designer uses, that inverts the pixels as XOR does, and drawing twice restores them.
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
@@ -19,22 +20,32 @@ typedef int (*DrawRectFn)(void *graphics, void *pen, int x, int y, int width, in
 typedef int (*DrawLinesFn)(void *graphics, void *pen, const POINT *points, int count);
 typedef int (*ReleaseDCFn)(void *graphics, void *hdc);
 typedef int (*GetDCFn)(void *graphics, void **hdc);
+typedef int (*GetOperatorFn)(void *cairo);
+typedef void (*SetOperatorFn)(void *cairo, int op);
 
-enum { UnitPixel = 2, PS_SOLID = 0, NULL_BRUSH = 5 };
+/* The start of libgdiplus's graphics: its back end, then its cairo context. */
+typedef struct { int backend; void *cairo; } GraphicsHead;
+
+enum { UnitPixel = 2, PS_SOLID = 0, NULL_BRUSH = 5, R2_XORPEN = 7, CAIRO_OPERATOR_DIFFERENCE = 23 };
 
 static Object nullBrush = { 0, NULL };
 static Object *selectedPen;
 static Object *selectedBrush;
+static int drawMode;
+static int savedOperator;
 
 static void *gdiplus(const char *name)
 {
     return dlsym(RTLD_DEFAULT, name);
 }
 
+/* Returns the mode that was set before. */
 int SetROP2(void *hdc, int mode)
 {
+    int old = drawMode;
     (void)hdc;
-    return mode;
+    drawMode = mode;
+    return old;
 }
 
 /* PS_DASH..PS_DASHDOTDOT (1..4) are GDI+'s DashStyleDash..DashStyleDashDotDot (1..4). */
@@ -89,13 +100,18 @@ void *SelectObject(void *hdc, void *handle)
  */
 static void *beginDrawing(void *hdc)
 {
+    void *cairo = ((GraphicsHead *)hdc)->cairo;
     ((ReleaseDCFn)gdiplus("GdipReleaseDC"))(hdc, hdc);
+    savedOperator = ((GetOperatorFn)gdiplus("cairo_get_operator"))(cairo);
+    if (drawMode == R2_XORPEN)
+        ((SetOperatorFn)gdiplus("cairo_set_operator"))(cairo, CAIRO_OPERATOR_DIFFERENCE);
     return hdc;
 }
 
 static void endDrawing(void *hdc)
 {
     void *again;
+    ((SetOperatorFn)gdiplus("cairo_set_operator"))(((GraphicsHead *)hdc)->cairo, savedOperator);
     ((GetDCFn)gdiplus("GdipGetDC"))(hdc, &again);
 }
 

@@ -102,6 +102,11 @@ namespace GarbeNo.Tests
             Child<TextBox>(horizontal, "tbValue").Text = "2";
             Assert.Equal(PositionType.Absolute, element.HorizontalPosition.PositionType);
             Assert.Equal(StampDefinition.ValueToPoints(Unit.Cm, 2), element.HorizontalPosition.Value, 3);
+            // Showing another element's position leaves its type as it is.
+            TextStampElement other = NewText();
+            horizontal.Value = other.HorizontalPosition;
+            Assert.Equal(PositionType.Percentage, other.HorizontalPosition.PositionType);
+            horizontal.Value = element.HorizontalPosition;
             Invoke(Child<AnchorControl>(horizontal, "anchorControl"), "cmdButton_Click");
             Assert.NotEqual(Anchor.LeftTop, element.HorizontalPosition.Anchor);
 
@@ -115,14 +120,28 @@ namespace GarbeNo.Tests
             Child<TextBox>(size, "tbWidth").Text = "40";
             Assert.Equal(SizeType.PageRelative, element.SizeType);
             Assert.Equal(40, element.Width, 3);
-            Child<RadioButton>(Edit<ElementSimpleSizeControl>(element), "rbFitToWidth").Checked = true;
+            // Without an element, leaving the box loads nothing; an element shown before is no
+            // longer listened to.
+            Invoke(new SizeControl(), "tbWidth_LostFocus");
+            size.Value = other;
+            Delegate listeners = Child<Delegate>(element.StampDefinition, "stampChanged");
+            Assert.DoesNotContain(listeners.GetInvocationList(), h => h.Target == size);
+            ElementSimpleSizeControl simple = Edit<ElementSimpleSizeControl>(element);
+            Child<RadioButton>(simple, "rbFitToWidth").Checked = true;
             Assert.Equal(SizeType.FitToWidth, element.SizeType);
+            other.SizeType = SizeType.Absolute;
+            simple.CurrentElement = other;
+            Assert.Equal(SizeType.Absolute, other.SizeType);
 
             VerticalMarginControl margin = Child<VerticalMarginControl>(Edit<ElementVerticalMarginControl>(element), "marginControl");
             Child<RadioButton>(margin, "rbRelative").Checked = true;
             Child<TextBox>(margin, "tbValue").Text = "7";
             Assert.Equal(PositionType.Percentage, element.VerticalPosition.PositionType);
             Assert.Equal(7, element.VerticalPosition.Value, 3);
+            // Showing a position does not round it to the two decimals shown.
+            other.VerticalPosition.Value = 7.123456;
+            margin.Value = other.VerticalPosition;
+            Assert.Equal(7.123456, other.VerticalPosition.Value);
 
             ElementRotationControl rotation = Edit<ElementRotationControl>(element);
             Child<TrackBar>(rotation, "tbRotation").Value = 45;

@@ -113,6 +113,14 @@ namespace GarbeNo.Tests
             documents.Documents = new[] { new DocumentInfo("/tmp/a.pdf", null), new DocumentInfo("/tmp/b.pdf", null) };
             Assert.NotEqual(empty, documents.InnerText);
 
+            // A pane with no room paints nothing, and does not fail.
+            StepsPane steps = new StepsPane();
+            steps.Size = System.Drawing.Size.Empty;
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1))
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
+                typeof(StepsPane).GetMethod("OnPaint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(steps, new object[] { new PaintEventArgs(g, System.Drawing.Rectangle.Empty) });
+
             StampCommonTaskPane stampPane = new StampCommonTaskPane();
             stampPane.StampDefinition = stamp;
             Assert.Contains("Listed stamp", stampPane.InnerText);

@@ -39,6 +39,9 @@ namespace GarbeNo.Tests
                 preview.Dock = DockStyle.Fill;
                 form.Controls.Add(preview);
                 form.Show();
+                // Before a document is open, the toolbar's buttons do nothing.
+                PageViewer page = EditorTests.Child<PageViewer>(preview, "previewPage");
+                EditorTests.Invoke(page, "toolBar_ButtonClick", new ToolBarButtonClickEventArgs(EditorTests.Child<ToolBarButton>(page, "tbbZoomIn")));
                 Document document = new Document();
                 using (FileStream stream = File.OpenRead(pdf)) document.Open(stream, "");
                 preview.Document = document;
@@ -47,7 +50,6 @@ namespace GarbeNo.Tests
 
                 PageSelectionViewer strip = EditorTests.Child<PageSelectionViewer>(preview, "pageSelectionViewer");
                 Assert.Equal(3, strip.PageCount);
-                PageViewer page = EditorTests.Child<PageViewer>(preview, "previewPage");
                 Pump(() => EditorTests.Child<TallComponents.PDF.Page>(page, "viewerPage") != null);
                 PagesViewer viewer = EditorTests.Child<PagesViewer>(page, "viewer");
                 Func<float, float, Point> client = (x, y) =>
@@ -84,6 +86,9 @@ namespace GarbeNo.Tests
                 drag(client(150, 125), client(170, 145));
                 Assert.Equal(120, element.HorizontalPosition.Value, 0);
                 Assert.Equal(120, element.VerticalPosition.Value, 0);
+                // A click on empty page space selects no element.
+                drag(client(500, 700), client(500, 700));
+                Assert.Null(preview.CurrentElement);
 
                 drag(client(320, 145), client(340, 145));
                 Assert.Equal(220, element.Width, 0);

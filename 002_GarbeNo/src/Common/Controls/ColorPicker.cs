@@ -76,9 +76,11 @@ namespace GarbeNo.Common.Controls
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			Brush b = new SolidBrush(color);
 			// Fill is inset one pixel each side; the 3D border is drawn over that outer ring.
-			e.Graphics.FillRectangle(b, 1, 1, Width - 2, Height - 2);
+			using (Brush b = new SolidBrush(color))
+			{
+				e.Graphics.FillRectangle(b, 1, 1, Width - 2, Height - 2);
+			}
 			ControlPaint.DrawBorder3D(e.Graphics, 0, 0, Width, Height, Border3DStyle.Bump);
 		}
 

@@ -87,7 +87,10 @@ namespace GarbeNo.Common.Controls
 		/// </summary>
 		internal override void UpdateInnerPane() {
 			SuspendLayout();
-			InnerPane.Controls.Clear();
+			// The old rows are disposed, which also takes them out of the pane.
+			while(InnerPane.Controls.Count > 0) {
+				InnerPane.Controls[0].Dispose();
+			}
 						
 			int y;
 			if(tasks.Length > 0) {
@@ -155,7 +158,7 @@ namespace GarbeNo.Common.Controls
 					SizeF prefSize = new SizeF(lb.Width, 5000);
 					
 					using(Graphics tempGraphics = Graphics.FromHwnd(Handle)) {
-						SizeF size = tempGraphics.MeasureString(lb.Text, Font, lb.Width);
+						SizeF size = tempGraphics.MeasureString(lb.Text, lb.Font, lb.Width);
 						// Row height is the taller of the icon and the wrapped text, plus 5. For
 						// example, text 26.5 and icon 23 give 31.
 						lb.Height = (int)(System.Math.Max(lbImage.PreferredHeight, size.Height)+5);

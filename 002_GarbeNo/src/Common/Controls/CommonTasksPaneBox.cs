@@ -217,10 +217,15 @@ namespace GarbeNo.Common.Controls
 			path.AddLine(width-xt-borderSize,0,width-borderSize,xt);
 			path.AddLine(topPane.Width-borderSize, topPane.Height-borderSize, 0, topPane.Height-borderSize);
 
-			e.Graphics.FillPath(new SolidBrush(backgroundColor), path);
-			if(borderSize > 0) {
-				e.Graphics.DrawPath(new Pen(BorderColor, borderSize), path);
+			using(Brush brush = new SolidBrush(backgroundColor)) {
+				e.Graphics.FillPath(brush, path);
 			}
+			if(borderSize > 0) {
+				using(Pen pen = new Pen(BorderColor, borderSize)) {
+					e.Graphics.DrawPath(pen, path);
+				}
+			}
+			path.Dispose();
 		}
 
 		protected Panel InnerPane {

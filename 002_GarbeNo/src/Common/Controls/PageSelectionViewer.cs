@@ -192,6 +192,8 @@ namespace GarbeNo.Common.Controls {
                e.Graphics.DrawString(page.ToString(), this.Font, brush, pageLayout, stringFormat);
             }
          }
+         gp.Dispose();
+         stringFormat.Dispose();
       }
 
       private void pagesPane_MouseDown(object sender, MouseEventArgs e) {
@@ -202,9 +204,8 @@ namespace GarbeNo.Common.Controls {
       }
 
       /// <summary>
-      /// With Shift held, the pages from the lower index up to, but not including, the higher index
-      /// copy the clicked page's new state. When the current page lies above the click, it
-      /// therefore keeps its own state.
+      /// With Shift held, the pages from the lower index up to and including the higher index copy
+      /// the clicked page's new state, whichever side of the current page the click is on.
       /// </summary>
       private void PageClick(int index) {
          if (customSelection) {
@@ -213,7 +214,7 @@ namespace GarbeNo.Common.Controls {
             if (shiftPressed && (CurrentPage != index)) {
                int start = Math.Min(index, CurrentPage);
                int end = Math.Max(index, CurrentPage);
-               for (int i = start; i < end; i++) {
+               for (int i = start; i <= end; i++) {
                   selection[i] = selection[index];
                }
             }

@@ -61,9 +61,12 @@ namespace GarbeNo.Common.Controls {
 		
       protected override void OnPaint(PaintEventArgs e) {
          Rectangle r = new Rectangle(0, 0, this.Width, this.Height);
-         using ( LinearGradientBrush br = new LinearGradientBrush(r, color1, color2, LinearGradientMode.Horizontal) ) 
-         {
-            e.Graphics.FillRectangle(br, r);
+         // A gradient brush can't be made from an empty rectangle, and there is nothing to fill.
+         if (!r.IsEmpty) {
+            using ( LinearGradientBrush br = new LinearGradientBrush(r, color1, color2, LinearGradientMode.Horizontal) ) 
+            {
+               e.Graphics.FillRectangle(br, r);
+            }
          }
          int nSteps = steps.Length;
          if (nSteps > 0) {
@@ -81,7 +84,7 @@ namespace GarbeNo.Common.Controls {
                width -= RightImages.ImageSize.Width;
             }
             int stepSize = width / nSteps;
-            SolidBrush textBrush = new SolidBrush(Color.Black);
+            Brush textBrush = Brushes.Black;
             for (int i = 0; i < nSteps; i++) {
                // Every paint hands each step this pane as its control.
                steps[i].SetControl(this);

@@ -55,6 +55,7 @@ namespace GarbeNo.Common.Drawing {
       private const int NULL_BRUSH = 5;
       private const int R2_XORPEN = 7;
       private const int BLACK_PEN = 0; 
+      private const int WHITE = 0xFFFFFF;
 
       [DllImport("gdi32.dll")] 
       private static extern IntPtr GetStockObject(int brStyle); 
@@ -71,11 +72,11 @@ namespace GarbeNo.Common.Drawing {
          PointF[] points = new PointF[2];
          points[0] = new PointF(X1, Y1);
          points[1] = new PointF(X2, Y2);
-         graphics.Transform.TransformPoints(points);           
+         using (System.Drawing.Drawing2D.Matrix transform = graphics.Transform) transform.TransformPoints(points);
          IntPtr hDC = graphics.GetHdc();
-         // A one pixel dotted pen with colour 0. Under R2_XORPEN the result depends on the pixels
-         // underneath.
-         IntPtr hPen = CreatePen(PenStyles.PS_DOT, 1, 0); 
+         // A one pixel dotted white pen. Under R2_XORPEN it inverts the pixels underneath, and
+         // drawing again restores them.
+         IntPtr hPen = CreatePen(PenStyles.PS_DOT, 1, WHITE); 
          SetROP2 (hDC, R2_XORPEN); 
          IntPtr hOldPen = SelectObject (hDC, hPen); 
          // A null brush leaves the inside of the rectangle unfilled, so only the outline is XORed.
@@ -110,7 +111,7 @@ namespace GarbeNo.Common.Drawing {
          PointF[] pts = new PointF[points.Length];
          points.CopyTo(pts, 0);
          IntPtr hDC = graphics.GetHdc();
-         IntPtr hPen = CreatePen(PenStyles.PS_DOT, 1, 0); 
+         IntPtr hPen = CreatePen(PenStyles.PS_DOT, 1, WHITE); 
          SetROP2 (hDC, R2_XORPEN); 
          IntPtr hOldPen = SelectObject (hDC, hPen); 
          IntPtr hOldBrush = SelectObject (hDC, GetStockObject(NULL_BRUSH));

@@ -37,6 +37,8 @@ namespace GarbeNo.Stamp.Controls
 				{
 					components.Dispose();
 				}
+				// Stops listening to the stamp definition.
+				CurrentElement = null;
 			}
 			base.Dispose( disposing );
 		}
@@ -94,13 +96,17 @@ namespace GarbeNo.Stamp.Controls
 			}
 			set
 			{
+				if (current != null)
+				{
+					current.StampDefinition.StampChanged -=
+						new StampChangedDelegate(StampDefinition_StampChanged);
+				}
 				current = value;
 				if (value != null)
 				{
 					LoadValue();
-					// Each non-null assignment adds another handler, and none is removed. Every
-					// handler reloads from the current element, whichever definition raised the
-					// event.
+					// The handler of the previous element's definition was removed above, so
+					// only the current element's definition reloads this control.
 					value.StampDefinition.StampChanged +=
 						new StampChangedDelegate(StampDefinition_StampChanged);
 				}

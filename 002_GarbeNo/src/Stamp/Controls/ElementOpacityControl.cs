@@ -37,6 +37,8 @@ namespace GarbeNo.Stamp.Controls
 				{
 					components.Dispose();
 				}
+				// Stops listening to the stamp definition.
+				CurrentElement = null;
 			}
 			base.Dispose( disposing );
 		}
@@ -111,12 +113,16 @@ namespace GarbeNo.Stamp.Controls
 			}
 			set
 			{
+				if (current != null)
+				{
+					current.StampDefinition.StampChanged -=
+						new StampChangedDelegate(StampDefinition_StampChanged);
+				}
 				current = value;
 				if (value != null)
 				{
 					LoadValue();
-					// Each non-null assignment adds another handler, and none is removed. All
-					// handlers reload from the current element.
+					// Only the current element's definition reloads this control.
 					value.StampDefinition.StampChanged +=
 						new StampChangedDelegate(StampDefinition_StampChanged);
 					UpdateEnabledStatus();

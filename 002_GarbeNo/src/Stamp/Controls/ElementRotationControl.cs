@@ -40,6 +40,8 @@ namespace GarbeNo.Stamp.Controls
 				{
 					components.Dispose();
 				}
+				// Stops listening to the stamp definition.
+				CurrentElement = null;
 			}
 			base.Dispose( disposing );
 		}
@@ -158,6 +160,10 @@ namespace GarbeNo.Stamp.Controls
 			}
 			set 
 			{
+				if (this.current != null)
+				{
+					this.current.StampDefinition.StampChanged -= new GarbeNo.Stamp.Core.StampChangedDelegate(StampDefinition_StampChanged);
+				}
 				this.current = value;
 				if (value != null)
 				{

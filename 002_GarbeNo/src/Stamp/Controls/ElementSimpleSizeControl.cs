@@ -140,29 +140,29 @@ namespace GarbeNo.Stamp.Controls
     #region Event handling
     private void rbActualSize_CheckedChanged(object sender, EventArgs e)
     {
-      SetSizeType(SizeType.ContentRelative);
+      if (rbActualSize.Checked) SetSizeType(SizeType.ContentRelative);
     }
 
     private void rbFitToWidth_CheckedChanged(object sender, EventArgs e)
     {
-      SetSizeType(SizeType.FitToWidth);
+      if (rbFitToWidth.Checked) SetSizeType(SizeType.FitToWidth);
     }
 
     private void rbFitToHeight_CheckedChanged(object sender, EventArgs e)
     {
-      SetSizeType(SizeType.FitToHeight);
+      if (rbFitToHeight.Checked) SetSizeType(SizeType.FitToHeight);
     }
 
     private void rbFitToPage_CheckedChanged(object sender, EventArgs e)
     {
-      SetSizeType(SizeType.PageRelative);
+      if (rbFitToPage.Checked) SetSizeType(SizeType.PageRelative);
     }
     #endregion
 
     /// <summary>
-    /// CheckedChanged fires for the button being unchecked as well as the one being checked, and
-    /// the handlers never look at Checked. The inequality test keeps a call that repeats the
-    /// element's current type from raising SizeTypeChanged.
+    /// CheckedChanged fires for the button being unchecked as well as the one being checked, so
+    /// the handlers act only for the checked one. The inequality test keeps a call that repeats
+    /// the element's current type from raising SizeTypeChanged.
     /// </summary>
     private void SetSizeType(SizeType sizeType)
     {
@@ -194,8 +194,8 @@ namespace GarbeNo.Stamp.Controls
 			}
 			set
 			{
-				// The new element is stored before the buttons are set, so the CheckedChanged
-				// handlers raised by these assignments act on it.
+				// The new element is stored before the buttons are set; the button checked for its
+				// own type writes that type back, which changes nothing.
 				this.element = value;
 				// With a null element the buttons keep whatever state they had.
 				if (value != null)

@@ -28,6 +28,10 @@ namespace GarbeNo.Stamp.Controls {
                 if (components != null) {
                     components.Dispose();
                 }
+                // Ends the render thread of a control disposed while visible.
+                if (renderer != null) {
+                    renderer.Stop();
+                }
             }
             base.Dispose( disposing );
         }
@@ -148,8 +152,10 @@ namespace GarbeNo.Stamp.Controls {
                 this.viewer = viewer;
             }
 
+            /// <summary>
+            /// A Stop that comes before the thread runs ends it at once.
+            /// </summary>
             public void Run() {
-                stop = false;
                 while(!stop) {
                     bool renderChange = false;
                     lock (this) {
@@ -334,8 +340,11 @@ namespace GarbeNo.Stamp.Controls {
             // stamp_Changed.
             set {
                 if (!ReferenceEquals(stamp, value)) {
+                    if (stamp != null) {
+                        stamp.StampChanged -= stamp_Changed;
+                    }
                     stamp = value;
-                    currentElement = null;
+                    CurrentElement = null;
 
                     if (value != null) {
                         value.StampChanged += stamp_Changed;
@@ -481,6 +490,8 @@ namespace GarbeNo.Stamp.Controls {
                 MouseAction newAction = FindActionAt(ClientToPage(mouseCurrent), out element);
                 if(newAction.Action == CursorAction.None) {
                     mouseAction.Action = CursorAction.Select;
+                    // A press on empty page space selects no element on release.
+                    mouseElement = null;
                 }
                 else {
                     mouseAction = newAction;
@@ -644,13 +655,14 @@ namespace GarbeNo.Stamp.Controls {
                         }
                     }
 
-                    GraphicsPath path = edges.ToPath();
-                    if(path.IsVisible(documentPoint)) {
-                        if(HasFlag(ElementFlags.Move)) {
-                            return new MouseAction(CursorAction.Move);
-                        }
+                    using(GraphicsPath path = edges.ToPath()) {
+                        if(path.IsVisible(documentPoint)) {
+                            if(HasFlag(ElementFlags.Move)) {
+                                return new MouseAction(CursorAction.Move);
+                            }
 
-                        return new MouseAction(CursorAction.Select);
+                            return new MouseAction(CursorAction.Select);
+                        }
                     }
                     
                 }
@@ -1171,7 +1183,13 @@ namespace GarbeNo.Stamp.Controls {
             tbbArrow.Visible = Editable;
         }
 
+        /// <summary>
+        /// Without an opened document there is no viewer yet, and the buttons do nothing.
+        /// </summary>
         private void toolBar_ButtonClick(object sender, ToolBarButtonClickEventArgs e) {
+            if(ReferenceEquals(viewer, null)) {
+                return;
+            }
             if(ReferenceEquals(e.Button, tbbArrow)) {
                 viewer.CursorMode = CursorMode.PassThrough;
             }

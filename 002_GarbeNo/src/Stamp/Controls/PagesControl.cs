@@ -43,6 +43,8 @@ namespace GarbeNo.Stamp.Controls
                 {
                     components.Dispose();
                 }
+                // Stops listening to the stamp definition.
+                Value = null;
             }
             base.Dispose(disposing);
         }
@@ -153,13 +155,17 @@ namespace GarbeNo.Stamp.Controls
             {
                 if (destination != value)
                 {
+                    if (destination != null)
+                    {
+                        destination.Element.StampDefinition.StampChanged -= new StampChangedDelegate(StampDocument_StampChanged);
+                    }
                     destination = value;
 
                     // Assigning null leaves the controls showing the previous selection and text.
                     if (value != null)
                     {
-                        // Each non-null assignment adds a handler to this stamp definition's
-                        // StampChanged.
+                        // The previous destination's handler was removed above, so one handler
+                        // listens to this stamp definition's StampChanged.
                         value.Element.StampDefinition.StampChanged += new StampChangedDelegate(StampDocument_StampChanged);
 
                         // destination is already assigned, so each Checked change below runs its

@@ -36,6 +36,8 @@ namespace GarbeNo.Stamp.Controls
 			{
 				if(components != null)
 					components.Dispose();
+				// Stops listening to the stamp definition.
+				Value = null;
 			}
 			base.Dispose( disposing );
 		}
@@ -129,6 +131,10 @@ namespace GarbeNo.Stamp.Controls
 				// ignore edits because position is null.
 				if (this.position != value)
 				{
+					if (this.position != null)
+					{
+						this.position.Element.StampDefinition.StampChanged -= new StampChangedDelegate(StampDocument_StampChanged);
+					}
 					// The field is assigned before the radio buttons and anchor are set. Their
 					// change handlers therefore write the same values back into the new position,
 					// not the previous one.
@@ -165,7 +171,7 @@ namespace GarbeNo.Stamp.Controls
 
 		private void rbAbsolute_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if (this.position != null)
+			if (this.position != null && this.rbAbsolute.Checked)
 			{
 				this.position.PositionType = PositionType.Absolute;
 			}
@@ -173,7 +179,7 @@ namespace GarbeNo.Stamp.Controls
 
 		private void rbRelative_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if (this.position != null)
+			if (this.position != null && this.rbRelative.Checked)
 			{
 				this.position.PositionType = PositionType.Percentage;
 			}
@@ -228,7 +234,9 @@ namespace GarbeNo.Stamp.Controls
 
 		private void tbValue_TextChanged(object sender, System.EventArgs e)
 		{
-			if (this.position != null)
+			// Text that only shows the stored value, as LoadValue writes it, is not parsed back
+			// into the position, so displaying it does not round it.
+			if (this.position != null && this.tbValue.Text != this.PositionToText(this.position.Value))
 			{
 				// Incomplete input such as "" or "-" fails to parse and is dropped, so the
 				// position keeps its last valid value.

@@ -43,6 +43,8 @@ namespace GarbeNo.Stamp.Controls
 				{
 					components.Dispose();
 				}
+				// Stops listening to the stamp definition.
+				Value = null;
 			}
 			base.Dispose( disposing );
 		}
@@ -161,6 +163,10 @@ namespace GarbeNo.Stamp.Controls
             {
                 if(element != value)
                 {
+                    if (element != null)
+                    {
+                        element.StampDefinition.StampChanged -= new StampChangedDelegate(StampDocument_StampChanged);
+                    }
                     this.element = value;
                     if (value != null)
                     {
@@ -213,10 +219,14 @@ namespace GarbeNo.Stamp.Controls
 
         /// <summary>
         /// A focused box is left untouched so that text being typed is not replaced while the user
-        /// edits. It is reformatted when focus leaves.
+        /// edits. It is reformatted when focus leaves. Without an element there is nothing to load.
         /// </summary>
         private void LoadValue()
         {
+            if (element == null)
+            {
+                return;
+            }
             if (!tbWidth.Focused)
             {
                 tbWidth.Text = SizeToText(element.Width);
@@ -264,11 +274,13 @@ namespace GarbeNo.Stamp.Controls
 
         /// <summary>
         /// Text that does not parse, such as an empty box or a trailing "-", throws. The exception
-        /// is swallowed, so the element keeps its last valid width.
+        /// is swallowed, so the element keeps its last valid width. Text that only shows the
+        /// stored size, as LoadValue writes it, is not parsed back, so displaying it does not
+        /// round it.
         /// </summary>
         private void tbWidth_TextChanged(object sender, System.EventArgs e)
         {
-            if (element != null)
+            if (element != null && tbWidth.Text != SizeToText(element.Width))
             {
                 try
                 {
@@ -282,7 +294,7 @@ namespace GarbeNo.Stamp.Controls
 
         private void tbHeight_TextChanged(object sender, System.EventArgs e)
         {
-            if (element != null)
+            if (element != null && tbHeight.Text != SizeToText(element.Height))
             {
                 try
                 {

@@ -125,6 +125,10 @@ namespace GarbeNo.Stamp.Controls
             {
                 if(stamp != value)
                 {
+                    if(stamp != null)
+                    {
+                        stamp.StampChanged -= new StampChangedDelegate(stamp_StampChanged);
+                    }
                     this.stamp = value;
                     if(value != null)
                     {

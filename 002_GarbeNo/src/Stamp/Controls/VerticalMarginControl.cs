@@ -38,6 +38,8 @@ namespace GarbeNo.Stamp.Controls
 				{
 					components.Dispose();
 				}
+				// Stops listening to the stamp definition.
+				Value = null;
 			}
 			base.Dispose( disposing );
 		}
@@ -112,6 +114,7 @@ namespace GarbeNo.Stamp.Controls
 			{ 
 				if(!object.ReferenceEquals(position, value))
 				{
+					if(position != null) position.Element.StampDefinition.StampChanged -= new GarbeNo.Stamp.Core.StampChangedDelegate(this.StampDocument_StampChanged);
 					this.position = value;
 
 					if(value != null)
@@ -175,7 +178,9 @@ namespace GarbeNo.Stamp.Controls
 
 		private void tbValue_TextChanged(object sender, System.EventArgs e)
 		{
-			if(position != null) 
+			// Text that only shows the stored value, as LoadValue writes it, is not parsed back,
+			// so displaying the value does not round it.
+			if(position != null && tbValue.Text != this.PositionToText(position.Value)) 
 			{
 				try
 				{
