@@ -54,11 +54,11 @@ namespace GarbeNo.Stamp.ConsoleApp
                 return -1;
             }
 
-            StampDefinition st;
+            StampDefinition stamp;
             OutputSettings outputSettings = new OutputSettings();
             try
             {
-                st = StampDefinition.Load(arguments.StampPath);
+                stamp = StampDefinition.Load(arguments.StampPath);
             }
             catch(Exception ex)
             {
@@ -67,7 +67,7 @@ namespace GarbeNo.Stamp.ConsoleApp
                 return -1;
             }
             // A trial licence makes the stamp run in evaluation mode.
-            st.SetEvaluation(license.Trial);
+            stamp.SetEvaluation(license.Trial);
 
             if(arguments.Dir != null)
             {
@@ -78,14 +78,14 @@ namespace GarbeNo.Stamp.ConsoleApp
                 System.IO.Directory.CreateDirectory(arguments.Dir);
             }
             
-            st.StampStartDocument += 
+            stamp.StampStartDocument += 
                 new StampStartDocumentDelegate(stamp_StampStartDocument);
-            st.StampLog += 
+            stamp.StampLog += 
                 new StampLogDelegate(stamp_StampLog);
-            st.StampFinishedDocument +=
+            stamp.StampFinishedDocument +=
                 new StampFinishedDocumentDelegate(stamp_StampFinishedDocument);
             // Runs synchronously; the handlers above report each document.
-            st.ApplyStamp(arguments.Documents, outputSettings);
+            stamp.ApplyStamp(arguments.Documents, outputSettings);
             return 0;
         }
 
@@ -93,13 +93,13 @@ namespace GarbeNo.Stamp.ConsoleApp
         {
             System.Reflection.AssemblyName assemblyName = System.Reflection.Assembly.GetExecutingAssembly().GetName();
             
-            string licenseMachine = (license.LicenseState == 
+            string licenseMode = (license.LicenseState == 
                 LicenseState.Licensed) ? LICENSED_MODE : 
                 EVALUATION_MODE;
-            licenseMachine = string.Format(licenseMachine,
+            licenseMode = string.Format(licenseMode,
                 license.LicenseAttributes.RuntimeAttributes.Key());
             WriteLog(LogLevel.Info, string.Format(PROGRAM_OUTPUT_HEADER,
-                assemblyName.Version.ToString(), licenseMachine));
+                assemblyName.Version.ToString(), licenseMode));
         }
 
         private static void WriteOutput()

@@ -248,20 +248,17 @@ namespace GarbeNo.Stamp.ConsoleApp
             }
         }
 
-        private void ShowInvalidCommandLine(string Message)
+        private void ShowInvalidCommandLine(string message)
         {
             mInvalidCommandLine = true;
-            Console.WriteLine(Message + Environment.NewLine);
+            Console.WriteLine(message + Environment.NewLine);
             ShowUsage();
         }
         
         private void ShowUsage()
         {
-            StringBuilder output = new StringBuilder();
-            output.Append(Environment.NewLine);
-
-            string entryAssembyPath = System.Reflection.Assembly.GetEntryAssembly().CodeBase;
-            string exename = System.IO.Path.GetFileName(entryAssembyPath);
+            string entryAssemblyPath = System.Reflection.Assembly.GetEntryAssembly().CodeBase;
+            string exename = System.IO.Path.GetFileName(entryAssemblyPath);
             // {0} in the usage text is replaced by the executable's file name.
             Console.WriteLine(string.Format(COMMANDLINE_USAGE, exename));
         }
