@@ -300,16 +300,6 @@ namespace GarbeNo.Common.PdfKit
             machine.Close();
 
             object value = fonts.GetValue(name);
-
-            if (value == null)
-            {
-                // This second lookup builds exactly the same string as the first, so it returns
-                // the same result.
-                name = "";
-                name += fontName;
-                name += TRUE_TYPE_FONT_POSTFIX;
-                value = fonts.GetValue(name);
-            }
             fonts.Close();
 
             if (value != null)

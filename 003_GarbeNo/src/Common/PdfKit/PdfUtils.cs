@@ -10,7 +10,7 @@ using TallComponents.PDF.ReaderControls;
 namespace GarbeNo.Common.PdfKit
 {
     /// <summary>
-    /// Contains uility methods for PDF processing
+    /// Contains utility methods for PDF processing
     /// </summary>
     public class PdfUtils
     {

@@ -94,25 +94,24 @@ namespace GarbeNo.Common.PdfKit
         {
             ShapeCollection layer = new ShapeCollection();
 
-            Rectangle mediaBox = this.page.MediaBox;
             // The layer origin starts at the bottom-left of the visible box; each rotation then
             // shifts the origin to the corner that appears bottom-left after turning.
-            Rectangle betterBox = ViewerBox;
-            layer.X = betterBox.Left;
-            layer.Y = betterBox.Bottom;
+            Rectangle viewerBox = ViewerBox;
+            layer.X = viewerBox.Left;
+            layer.Y = viewerBox.Bottom;
 
             // An unrecognised orientation leaves the layer with no size here, unlike VisualSize,
             // which throws.
             switch (this.page.Orientation)
             {
                 case Orientation.Portrait:
-                    layer.Width = betterBox.Width;
-                    layer.Height = betterBox.Height;
+                    layer.Width = viewerBox.Width;
+                    layer.Height = viewerBox.Height;
                     break;
 
                 case Orientation.Landscape90:
-                    layer.Width = betterBox.Height;
-                    layer.Height = betterBox.Width;
+                    layer.Width = viewerBox.Height;
+                    layer.Height = viewerBox.Width;
                     // Rotating by 90 degrees about the origin moves content below it, so the
                     // origin is raised by the layer width, which is the box height.
                     layer.Y += layer.Width;
@@ -120,16 +119,16 @@ namespace GarbeNo.Common.PdfKit
                     break;
 
                 case Orientation.Portrait180:
-                    layer.Width = betterBox.Width;
-                    layer.Height = betterBox.Height;
+                    layer.Width = viewerBox.Width;
+                    layer.Height = viewerBox.Height;
                     layer.Rotation = 180.0;
                     layer.X += layer.Width;
                     layer.Y += layer.Height;
                     break;
 
                 case Orientation.Landscape270:
-                    layer.Width = betterBox.Height;
-                    layer.Height = betterBox.Width;
+                    layer.Width = viewerBox.Height;
+                    layer.Height = viewerBox.Width;
                     // Rotating by 270 degrees about the origin moves content to its left, so the
                     // origin is shifted right by the box width.
                     layer.X += layer.Height;

@@ -92,12 +92,12 @@ namespace GarbeNo.Common.Util
             int oneBased = pageIndex + 1;
 
             // iterate all the comma pieces
-            foreach (string pf in commaPieces)
+            foreach (string commaPiece in commaPieces)
             {
                 try
                 {
                     // split on dashes
-                    String[] dashPieces = pf.Split('-');
+                    String[] dashPieces = commaPiece.Split('-');
                     // Pieces with more than one dash, such as "1-2-3", fall through to the
                     // single-number branch, where the parse fails and the piece matches nothing.
                     if (dashPieces.Length == 2)
@@ -125,8 +125,8 @@ namespace GarbeNo.Common.Util
                     else
                     {
                         // single page number
-                        int pc = Parse(pf, -1);
-                        if (oneBased == pc)
+                        int pageNumber = Parse(commaPiece, -1);
+                        if (oneBased == pageNumber)
                         {
                             return true;
                         }

@@ -73,9 +73,9 @@ namespace GarbeNo.Stamp.Core {
 		protected override SizeF AddElementToShapes(ShapeCollection box, ProcessVariables vars) {
 			Page page = LoadPage();
 			if (page != null) {
-				PageShape image = new PageShape(page, 0, 0, box.Width, box.Height, KeepAspectRatio, 0, PageBoundary);
-				box.Add(image);
-				return new SizeF((float)image.Width, (float)image.Height);
+				PageShape shape = new PageShape(page, 0, 0, box.Width, box.Height, KeepAspectRatio, 0, PageBoundary);
+				box.Add(shape);
+				return new SizeF((float)shape.Width, (float)shape.Height);
 			} else {
 				return new SizeF();
 			}
@@ -91,10 +91,10 @@ namespace GarbeNo.Stamp.Core {
 		protected override SizeF GetContentSize(SizeF pageSize, VisualPage dstPage, ProcessVariables vars) {
 			Page page = LoadPage();
 			if (page != null) {
-				TallComponents.PDF.Rectangle r = VisibleBox(page);
+				TallComponents.PDF.Rectangle box = VisibleBox(page);
 				// If the chosen boundary box is missing the full page size is used instead.
-				if (r != null) {
-					return new SizeF((float)r.Width, (float)r.Height);
+				if (box != null) {
+					return new SizeF((float)box.Width, (float)box.Height);
 				} else {
 					return new SizeF((float)page.Width, (float)page.Height);
 				}

@@ -648,10 +648,10 @@ namespace GarbeNo.Stamp.Core
 			switch (unit)
 			{
 				case Unit.Inch:
-					return value * (double) 72;
+					return value * 72;
 
 				case Unit.Cm:
-					return value * (double) (72 / 2.54);
+					return value * (72 / 2.54);
 
 				default:
 					throw new ArgumentException("Unknown unit " + unit);
@@ -666,10 +666,10 @@ namespace GarbeNo.Stamp.Core
 			switch (unit)
 			{
 				case Unit.Inch:
-					return points / (double) 72;
+					return points / 72;
 
 				case Unit.Cm:
-					return points / (double) (72 / 2.54);
+					return points / (72 / 2.54);
 
 				default:
 					throw new ArgumentException("Unknown unit " + unit);
@@ -702,7 +702,7 @@ namespace GarbeNo.Stamp.Core
 		}
 
 		/// <summary>
-		/// In the shown code only SaveAs passes false.
+		/// Only SaveAs passes false.
 		/// </summary>
 		private void FireStampChanged(StampChange change, bool setDirty)
 		{

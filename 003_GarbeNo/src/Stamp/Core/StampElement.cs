@@ -325,13 +325,13 @@ namespace GarbeNo.Stamp.Core {
 		/// <param name="page">The page to stamp.</param>
 		/// <param name="vars">The variables to use in content.</param>
 		public void ApplyStamp(Page page, ProcessVariables vars) {
-			VisualPage pe = new VisualPage(page);
-			SizeF dstSize = pe.VisualSize;
+			VisualPage visualPage = new VisualPage(page);
+			SizeF dstSize = visualPage.VisualSize;
 			ShapeCollection box = new ShapeCollection();
 			ShapeCollection group = box;
 			SizeF boxSize;
 			PointF topLeft;
-			CalcTopLeftAndSize(pe, out boxSize, out topLeft, vars);
+			CalcTopLeftAndSize(visualPage, out boxSize, out topLeft, vars);
 			// A zero-sized box, for example from content that failed to load under a
 			// content-relative size, adds nothing to the page.
 			if (boxSize.Width > 0 && boxSize.Height > 0) {
@@ -356,16 +356,16 @@ namespace GarbeNo.Stamp.Core {
 
                 // only set a border if required
 				if (borderWidth > 0 || backgroundColor != Color.Transparent) {
-				    RectangleShape r = new RectangleShape();
-				    r.Dock = DockStyle.Fill;
-				    box.Add(r);
+				    RectangleShape frame = new RectangleShape();
+				    frame.Dock = DockStyle.Fill;
+				    box.Add(frame);
 				    // Only the alpha channel is compared, so any colour with zero alpha gets no
 				    // fill brush even if its RGB differs from Transparent.
 				    if (backgroundColor.A != Color.Transparent.A) {
-				        r.Brush = new TallComponents.PDF.Brushes.SolidBrush((TallComponents.PDF.Colors.Color)backgroundColor);
+				        frame.Brush = new TallComponents.PDF.Brushes.SolidBrush((TallComponents.PDF.Colors.Color)backgroundColor);
 				    }
 				    if (borderWidth > 0) {
-				        r.Pen = new TallComponents.PDF.Pens.Pen((TallComponents.PDF.Colors.Color)borderColor, borderWidth);
+				        frame.Pen = new TallComponents.PDF.Pens.Pen((TallComponents.PDF.Colors.Color)borderColor, borderWidth);
 				        // With a border the content goes into an inner group inset by the border
 				        // width on every side, e.g. a 100 box with border 5 leaves a 90 by 90
 				        // content area.
@@ -382,10 +382,10 @@ namespace GarbeNo.Stamp.Core {
 				AddElementToShapes(group, vars);
 				switch (layer) {
 					case Layer.Overlay:
-						pe.VisualOverlay.Add(box);
+						visualPage.VisualOverlay.Add(box);
 						break;
 					case Layer.Underlay:
-						pe.VisualUnderlay.Add(box);
+						visualPage.VisualUnderlay.Add(box);
 						break;
 					default:
 						// Any layer value other than Overlay or Underlay throws after the shapes

@@ -207,7 +207,7 @@ namespace GarbeNo.Stamp.Core
 			if (MultiLine)
 			{
 				// multi line text will never autosize
-				TallComponents.PDF.Shapes.MultilineTextShape tMult = new
+				TallComponents.PDF.Shapes.MultilineTextShape multilineText = new
 					TallComponents.PDF.Shapes.MultilineTextShape();
 				Fragment fragment = new Fragment();
 				fragment.PreserveWhiteSpace = true; 
@@ -217,20 +217,20 @@ namespace GarbeNo.Stamp.Core
 				fragment.Font = GetPdfFont();
 				fragment.FontSize = FontSize;
 				fragment.TextColor = TextColor;
-				tMult.Fragments.Add(fragment);
-				tMult.HorizontalAlignment = GetHAlign(HorizontalContentAnchor);
-				tMult.Width = width; 
-				tMult.Height = height;
+				multilineText.Fragments.Add(fragment);
+				multilineText.HorizontalAlignment = GetHAlign(HorizontalContentAnchor);
+				multilineText.Width = width; 
+				multilineText.Height = height;
 				// The box height is replaced by the measured text height, so the returned size and
 				// collection fit the text rather than the page.
-				height = tMult.MeasuredHeight; 
-				tMult.Y = height;
+				height = multilineText.MeasuredHeight; 
+				multilineText.Y = height;
 				size = new SizeF((float)(width), (float)(height));
-				ShapeCollection col = new ShapeCollection();
-				col.Width = tMult.Width;
-				col.Height = height;
-				col.Add(tMult);
-				return col;
+				ShapeCollection shapes = new ShapeCollection();
+				shapes.Width = multilineText.Width;
+				shapes.Height = height;
+				shapes.Add(multilineText);
+				return shapes;
 			}
 			else
 			{
@@ -296,23 +296,23 @@ namespace GarbeNo.Stamp.Core
 		private string Format(string text, ProcessVariables vars)
 		{
 			int len = text.Length;
-			StringBuilder b = new StringBuilder(len);
-			int varStartLen = "$[".Length;
+			StringBuilder builder = new StringBuilder(len);
+			int varStartLen = Constants.VAR_START.Length;
 			for (int i = 0; i < len; i++)
 			{
-				if (StartsWith(text, i, "$["))
+				if (StartsWith(text, i, Constants.VAR_START))
 				{
-					int varEnd = text.IndexOf(']', i + varStartLen);
+					int varEnd = text.IndexOf(Constants.VAR_END, i + varStartLen);
 					if (varEnd >= 0)
 					{
 						string varAndParam = text.Substring(
 							i + varStartLen,
 							varEnd - i - varStartLen);
 
-						// varible ends with the closing ']' since it is not empty
+						// variable ends with the closing ']' since it is not empty
 						i = varEnd;
 						
-						int paramStart = varAndParam.IndexOf(':');
+						int paramStart = varAndParam.IndexOf(Constants.SEPARATOR);
 						string varKey, varParam;
 						if (paramStart > 0)
 						{
@@ -329,7 +329,7 @@ namespace GarbeNo.Stamp.Core
 						{
 							if (varKey.Equals(variable.Key))
 							{
-								b.Append(variable.Formatter(varParam, this, vars));
+								builder.Append(variable.Formatter(varParam, this, vars));
 								break;
 							}
 						}
@@ -337,9 +337,9 @@ namespace GarbeNo.Stamp.Core
 						continue;
 					}
 				}
-				b.Append(text[i]);
+				builder.Append(text[i]);
 			}
-			return b.ToString();
+			return builder.ToString();
 		}
 
 		/// <summary>
@@ -350,13 +350,13 @@ namespace GarbeNo.Stamp.Core
 		{
 			int len = text.Length;
 			
-			int varStartLen = "$[".Length;
+			int varStartLen = Constants.VAR_START.Length;
 			
 			for (int i = 0; i < len; i++)
 			{
-				if (StartsWith(text, i, "$["))
+				if (StartsWith(text, i, Constants.VAR_START))
 				{
-					int varEnd = text.IndexOf(']', i + varStartLen);
+					int varEnd = text.IndexOf(Constants.VAR_END, i + varStartLen);
 					if (varEnd >= 0)
 					{
 						string varAndParam = text.Substring(
@@ -366,7 +366,7 @@ namespace GarbeNo.Stamp.Core
 						// variable ends with the closing ']' since it is not empty
 						i = varEnd;
 						
-						int paramStart = varAndParam.IndexOf(':');
+						int paramStart = varAndParam.IndexOf(Constants.SEPARATOR);
 						string varKey;
 						if (paramStart > 0)
 						{
