@@ -155,8 +155,6 @@ namespace GarbeNo.Common.Controls
 					if(task.Selected) {
 						lb.Font = new Font(lb.Font.FontFamily, lb.Font.Size, FontStyle.Bold);
 					}
-					SizeF prefSize = new SizeF(lb.Width, 5000);
-					
 					using(Graphics tempGraphics = Graphics.FromHwnd(Handle)) {
 						SizeF size = tempGraphics.MeasureString(lb.Text, lb.Font, lb.Width);
 						// Row height is the taller of the icon and the wrapped text, plus 5. For

@@ -102,8 +102,8 @@ namespace GarbeNo.Common.Controls {
 
                float stringX = ex + (ellipseSize - stringSize.Width) / 2;
                float stringY = (Height / 2) - (stringSize.Height / 2);
-               RectangleF pointF = new RectangleF(new PointF(stringX, stringY), stringSize);
-               e.Graphics.DrawString(number, Font, textBrush, pointF);
+               RectangleF textBounds = new RectangleF(new PointF(stringX, stringY), stringSize);
+               e.Graphics.DrawString(number, Font, textBrush, textBounds);
             }
          }            
          base.OnPaint(e);

@@ -135,7 +135,7 @@ namespace GarbeNo.Common.Controls
 				if (i >= 0)
 				{
 					char c = Text.ToUpper()[i + 1];
-					return (Keys) (65 + (c - 65));
+					return (Keys) c;
 				}
 				else
 				{

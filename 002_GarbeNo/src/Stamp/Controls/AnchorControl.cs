@@ -8,8 +8,8 @@ using GarbeNo.Stamp.Core;
 namespace GarbeNo.Stamp.Controls
 {
 	/// <summary>
-	/// A one-button picker. Each click steps Start, End, Middle and back to Start, then raises
-	/// ValueChanged.
+	/// A one-button picker. Each click steps LeftTop, RightBottom, Centered and back to LeftTop,
+	/// then raises ValueChanged.
 	/// </summary>
 	public class AnchorControl : System.Windows.Forms.UserControl
 	{
@@ -94,12 +94,12 @@ namespace GarbeNo.Stamp.Controls
 		public GarbeNo.Stamp.Core.Anchor Value {
 			get {
 				// The shown image index is the only stored value, so both image lists must keep
-				// their three images in Start, End, Middle order.
+				// their three images in LeftTop, RightBottom, Centered order.
 				return ValueOf(cmdButton.ImageIndex);
 			}
 			set {
 				// Setting the value only changes the image and raises no ValueChanged. Any anchor
-				// other than Start or End shows index 2, which reads back as Middle.
+				// other than LeftTop or RightBottom shows index 2, which reads back as Centered.
 				cmdButton.ImageIndex = IndexOf(value);	
 							
 			}

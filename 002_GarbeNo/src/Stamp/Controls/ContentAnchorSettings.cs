@@ -179,19 +179,19 @@ namespace GarbeNo.Stamp.Controls
 		}
 
 		private void dialog_AnchorClick(object sender, GarbeNo.Stamp.Core.Anchor horizontal, GarbeNo.Stamp.Core.Anchor vertical) {
-			bool valueChagned = false;
+			bool valueChanged = false;
 			// The fields are set directly so the text is rebuilt and ValueChanged is raised only
 			// once, even when both axes change.
 			if(this.horizontal != horizontal && HorizontalVisible) {
 				this.horizontal = horizontal;
-				valueChagned = true;
+				valueChanged = true;
 			}
 			
 			if(this.vertical != vertical && VerticalVisible) {
 				this.vertical = vertical;
-				valueChagned = true;
+				valueChanged = true;
 			}
-			if(valueChagned) {
+			if(valueChanged) {
 				UpdateText();
 			    FireValueChanged();
 			}

@@ -118,7 +118,7 @@ namespace GarbeNo.Stamp.Controls
 			this.tbRotation.SmallChange = 5;
 			this.tbRotation.TabIndex = 0;
 			this.tbRotation.TickFrequency = 90;
-			this.tbRotation.ValueChanged += new System.EventHandler(this.tbOpacity_ValueChanged);
+			this.tbRotation.ValueChanged += new System.EventHandler(this.tbRotation_ValueChanged);
 			// 
 			// ElementRotationControl
 			// 
@@ -141,7 +141,7 @@ namespace GarbeNo.Stamp.Controls
 		/// Writes the slider angle to the element only; the degree label is refreshed only through
 		/// LoadValue.
 		/// </summary>
-		private void tbOpacity_ValueChanged(object sender, System.EventArgs e)
+		private void tbRotation_ValueChanged(object sender, System.EventArgs e)
 		{
 			if (this.current != null)
 			{

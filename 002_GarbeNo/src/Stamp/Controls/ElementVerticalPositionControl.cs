@@ -8,16 +8,16 @@ using GarbeNo.Stamp.Core;
 namespace GarbeNo.Stamp.Controls
 {
 	/// <summary>
-	/// Sets VerticalPosition.Anchor. rbLeft, rbCenter and rbRight carry the captions Top, Center
-	/// and Bottom and map to Start, Middle and End.
+	/// Sets VerticalPosition.Anchor: Top, Center and Bottom map to LeftTop, Centered and
+	/// RightBottom.
 	/// </summary>
 	public class ElementVerticalPositionControl : System.Windows.Forms.UserControl, IElementControl
 	{
 		#region Instance Variables
 		private GarbeNo.Stamp.Core.StampElement element;
 		private System.Windows.Forms.GroupBox gbPosition;
-		private System.Windows.Forms.RadioButton rbLeft;
-		private System.Windows.Forms.RadioButton rbRight;
+		private System.Windows.Forms.RadioButton rbTop;
+		private System.Windows.Forms.RadioButton rbBottom;
 		private System.Windows.Forms.RadioButton rbCenter;
 		/// <summary>
 		/// Required designer variable.
@@ -58,17 +58,17 @@ namespace GarbeNo.Stamp.Controls
 		private void InitializeComponent()
 		{
       this.gbPosition = new System.Windows.Forms.GroupBox();
-      this.rbRight = new System.Windows.Forms.RadioButton();
+      this.rbBottom = new System.Windows.Forms.RadioButton();
       this.rbCenter = new System.Windows.Forms.RadioButton();
-      this.rbLeft = new System.Windows.Forms.RadioButton();
+      this.rbTop = new System.Windows.Forms.RadioButton();
       this.gbPosition.SuspendLayout();
       this.SuspendLayout();
       // 
       // gbPosition
       // 
-      this.gbPosition.Controls.Add(this.rbRight);
+      this.gbPosition.Controls.Add(this.rbBottom);
       this.gbPosition.Controls.Add(this.rbCenter);
-      this.gbPosition.Controls.Add(this.rbLeft);
+      this.gbPosition.Controls.Add(this.rbTop);
       this.gbPosition.Dock = System.Windows.Forms.DockStyle.Fill;
       this.gbPosition.Location = new System.Drawing.Point(0, 0);
       this.gbPosition.Name = "gbPosition";
@@ -77,16 +77,16 @@ namespace GarbeNo.Stamp.Controls
       this.gbPosition.TabStop = false;
       this.gbPosition.Text = "Vertical alignment";
       // 
-      // rbRight
+      // rbBottom
       // 
-      this.rbRight.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+      this.rbBottom.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
         | System.Windows.Forms.AnchorStyles.Right)));
-      this.rbRight.Location = new System.Drawing.Point(16, 56);
-      this.rbRight.Name = "rbRight";
-      this.rbRight.Size = new System.Drawing.Size(296, 16);
-      this.rbRight.TabIndex = 2;
-      this.rbRight.Text = "Bottom";
-      this.rbRight.CheckedChanged += new System.EventHandler(this.rbRight_CheckedChanged);
+      this.rbBottom.Location = new System.Drawing.Point(16, 56);
+      this.rbBottom.Name = "rbBottom";
+      this.rbBottom.Size = new System.Drawing.Size(296, 16);
+      this.rbBottom.TabIndex = 2;
+      this.rbBottom.Text = "Bottom";
+      this.rbBottom.CheckedChanged += new System.EventHandler(this.rbBottom_CheckedChanged);
       // 
       // rbCenter
       // 
@@ -99,16 +99,16 @@ namespace GarbeNo.Stamp.Controls
       this.rbCenter.Text = "Center";
       this.rbCenter.CheckedChanged += new System.EventHandler(this.rbCenter_CheckedChanged);
       // 
-      // rbLeft
+      // rbTop
       // 
-      this.rbLeft.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+      this.rbTop.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
         | System.Windows.Forms.AnchorStyles.Right)));
-      this.rbLeft.Location = new System.Drawing.Point(16, 24);
-      this.rbLeft.Name = "rbLeft";
-      this.rbLeft.Size = new System.Drawing.Size(296, 16);
-      this.rbLeft.TabIndex = 0;
-      this.rbLeft.Text = "Top";
-      this.rbLeft.CheckedChanged += new System.EventHandler(this.rbLeft_CheckedChanged);
+      this.rbTop.Location = new System.Drawing.Point(16, 24);
+      this.rbTop.Name = "rbTop";
+      this.rbTop.Size = new System.Drawing.Size(296, 16);
+      this.rbTop.TabIndex = 0;
+      this.rbTop.Text = "Top";
+      this.rbTop.CheckedChanged += new System.EventHandler(this.rbTop_CheckedChanged);
       // 
       // ElementVerticalPositionControl
       // 
@@ -125,7 +125,7 @@ namespace GarbeNo.Stamp.Controls
 		/// Like the other two handlers, this runs on unchecking as well as checking and never tests
 		/// Checked. The stored anchor is the one written by whichever of the two events fires last.
 		/// </summary>
-		private void rbLeft_CheckedChanged(object sender, System.EventArgs e)
+		private void rbTop_CheckedChanged(object sender, System.EventArgs e)
 		{
 			if (element != null)
 			{
@@ -141,7 +141,7 @@ namespace GarbeNo.Stamp.Controls
       }
 		}
 
-		private void rbRight_CheckedChanged(object sender, System.EventArgs e)
+		private void rbBottom_CheckedChanged(object sender, System.EventArgs e)
 		{
 			if (element != null)
 			{
@@ -179,9 +179,9 @@ namespace GarbeNo.Stamp.Controls
 				{
           GarbeNo.Stamp.Core.Anchor anchor = value.VerticalPosition.Anchor;
           // An anchor other than these three leaves all buttons unchecked.
-          rbLeft.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.LeftTop);
+          rbTop.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.LeftTop);
           rbCenter.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.Centered);
-          rbRight.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.RightBottom);
+          rbBottom.Checked = (anchor == GarbeNo.Stamp.Core.Anchor.RightBottom);
         }
 			}
     }

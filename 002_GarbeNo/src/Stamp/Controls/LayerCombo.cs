@@ -68,7 +68,7 @@ namespace GarbeNo.Stamp.Controls
 			this.rbOverlay.Size = new System.Drawing.Size(160, 24);
 			this.rbOverlay.TabIndex = 0;
 			this.rbOverlay.Text = "Overlay (on top of page)";
-			this.rbOverlay.CheckedChanged += new System.EventHandler(this.comboBox_SelectedIndexChanged);
+			this.rbOverlay.CheckedChanged += new System.EventHandler(this.rbLayer_CheckedChanged);
 			// 
 			// rbUnderlay
 			// 
@@ -79,7 +79,7 @@ namespace GarbeNo.Stamp.Controls
 			this.rbUnderlay.Size = new System.Drawing.Size(160, 24);
 			this.rbUnderlay.TabIndex = 1;
 			this.rbUnderlay.Text = "Underlay (below page)";
-			this.rbUnderlay.CheckedChanged += new System.EventHandler(this.comboBox_SelectedIndexChanged);
+			this.rbUnderlay.CheckedChanged += new System.EventHandler(this.rbLayer_CheckedChanged);
 			// 
 			// LayerCombo
 			// 
@@ -125,7 +125,7 @@ namespace GarbeNo.Stamp.Controls
 		/// Both buttons share this handler, so one switch raises ValueChanged twice: once for the
 		/// cleared button, once for the checked one.
 		/// </summary>
-		private void comboBox_SelectedIndexChanged(object sender, System.EventArgs e)
+		private void rbLayer_CheckedChanged(object sender, System.EventArgs e)
 		{
 			FireValueChanged();
 		}

@@ -533,14 +533,13 @@ namespace GarbeNo.Stamp.Controls {
                 switch(mouseAction.Action) {
                     case CursorAction.Move:
                     {
-                        // Despite its name, this delta is in document units.
-                        SizeF screenDiff = GetMouseDiff();
+                        SizeF pageDiff = GetMouseDiff();
                         SizeF pageSize = new SizeF(viewerPage.Width, viewerPage.Height);
                         Edges edges = element.GetElementEdges(viewerPage, viewerVars);
                         SizeF elementSize = edges.Size();
                     
-                        element.HorizontalPosition.Value = DocumentToPosition(element.HorizontalPosition, pageSize.Width, screenDiff.Width, elementSize.Width);
-                        element.VerticalPosition.Value = DocumentToPosition(element.VerticalPosition, pageSize.Height, screenDiff.Height, elementSize.Height);
+                        element.HorizontalPosition.Value = DocumentToPosition(element.HorizontalPosition, pageSize.Width, pageDiff.Width, elementSize.Width);
+                        element.VerticalPosition.Value = DocumentToPosition(element.VerticalPosition, pageSize.Height, pageDiff.Height, elementSize.Height);
 
                         CurrentElement = element;
                         break;                        
@@ -861,34 +860,32 @@ namespace GarbeNo.Stamp.Controls {
 
             if(element != null && viewerPage != null) {
                 Edges edges = element.GetElementEdges(page, viewerVars);
-                edges.ToPoints(); 
 
-                SizeF pageScreenDiff = GetMouseDiff();
-                Matrix transformation = new Matrix();
+                SizeF pageDiff = GetMouseDiff();
 
                 SizeF originalSize = edges.Size();
                 switch(mouseAction.Side) {
                     case Side.Right:
-                        element.Width += PointsToSize(element.SizeType, page.Width, edges.Size().Width, pageScreenDiff.Width);
+                        element.Width += PointsToSize(element.SizeType, page.Width, edges.Size().Width, pageDiff.Width);
                         break;
                     case Side.Bottom:
-                        element.Height += PointsToSize(element.SizeType, page.Height, edges.Size().Height, pageScreenDiff.Height);
+                        element.Height += PointsToSize(element.SizeType, page.Height, edges.Size().Height, pageDiff.Height);
                         break;
                     // For the left and top sides the size is changed first and the edges are read
                     // again. The new position must be computed with the new element size, because
                     // right and center anchors depend on it.
                     case Side.Left:
-                        element.Width += PointsToSize(element.SizeType, page.Width, edges.Size().Width, -pageScreenDiff.Width);
+                        element.Width += PointsToSize(element.SizeType, page.Width, edges.Size().Width, -pageDiff.Width);
                         Edges newEdges = element.GetElementEdges(page, viewerVars);                        
                         originalSize = newEdges.Size();
-                        element.HorizontalPosition.Value = DocumentToPosition(element.HorizontalPosition, (float) page.Width, pageScreenDiff.Width, originalSize.Width);
+                        element.HorizontalPosition.Value = DocumentToPosition(element.HorizontalPosition, (float) page.Width, pageDiff.Width, originalSize.Width);
                         break;
                     case Side.Top:                        
-                        element.Height += PointsToSize(element.SizeType, page.Height, edges.Size().Height, -pageScreenDiff.Height);
+                        element.Height += PointsToSize(element.SizeType, page.Height, edges.Size().Height, -pageDiff.Height);
 
                         newEdges = element.GetElementEdges(page, viewerVars);                        
                         originalSize = newEdges.Size();
-                        element.VerticalPosition.Value = DocumentToPosition(element.VerticalPosition, (float) page.Height, pageScreenDiff.Height, originalSize.Height);
+                        element.VerticalPosition.Value = DocumentToPosition(element.VerticalPosition, (float) page.Height, pageDiff.Height, originalSize.Height);
                         break;
                 }
             }
@@ -897,7 +894,7 @@ namespace GarbeNo.Stamp.Controls {
         /// <summary>
         /// Converts a document-space length into the element's size unit. For example, a delta of
         /// 30 on a 600-wide page is 5 (percent) for PageRelative. With an element size of 200 it is
-        /// 15 for ElementRelative. FitToWidth and FitToHeight are percentages of the page as well.
+        /// 15 for ContentRelative. FitToWidth and FitToHeight are percentages of the page as well.
         /// </summary>
         private static float PointsToSize(SizeType type, double pageSize, float elementSize, float value) {
             switch(type) {
@@ -970,15 +967,15 @@ namespace GarbeNo.Stamp.Controls {
         private static float Degrees(PointF p) {
             PointF abs = Abs(p);
 
-            double radials;
+            double radians;
             if(abs.X < abs.Y) {
-                radials = Math.Acos(abs.X);
+                radians = Math.Acos(abs.X);
             }
             else {
-                radials = Math.Asin(abs.Y);
+                radians = Math.Asin(abs.Y);
             }
 
-            float degrees = (float) RadialToDegrees(radials);
+            float degrees = (float) RadiansToDegrees(radians);
 
             if(p.X >= 0) {
                 if(p.Y >= 0) {
@@ -998,7 +995,7 @@ namespace GarbeNo.Stamp.Controls {
             }
         }
 
-        private static double RadialToDegrees(double v) {
+        private static double RadiansToDegrees(double v) {
             return v * 180.0 / System.Math.PI;
         }
 
@@ -1173,7 +1170,7 @@ namespace GarbeNo.Stamp.Controls {
         /// True only when every bit of flag is set in flags.
         /// </summary>
         private bool HasFlag(ElementFlags flag) {
-            return (UInt16) (flags & flag) == (UInt16) flag;
+            return (flags & flag) == flag;
         }
 
         /// <summary>

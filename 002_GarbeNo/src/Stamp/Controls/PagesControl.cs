@@ -157,7 +157,7 @@ namespace GarbeNo.Stamp.Controls
                 {
                     if (destination != null)
                     {
-                        destination.Element.StampDefinition.StampChanged -= new StampChangedDelegate(StampDocument_StampChanged);
+                        destination.Element.StampDefinition.StampChanged -= new StampChangedDelegate(StampDefinition_StampChanged);
                     }
                     destination = value;
 
@@ -166,7 +166,7 @@ namespace GarbeNo.Stamp.Controls
                     {
                         // The previous destination's handler was removed above, so one handler
                         // listens to this stamp definition's StampChanged.
-                        value.Element.StampDefinition.StampChanged += new StampChangedDelegate(StampDocument_StampChanged);
+                        value.Element.StampDefinition.StampChanged += new StampChangedDelegate(StampDefinition_StampChanged);
 
                         // destination is already assigned, so each Checked change below runs its
                         // handler against it; those handlers write their own Destination without
@@ -248,7 +248,7 @@ namespace GarbeNo.Stamp.Controls
             }
         }
 
-        private void StampDocument_StampChanged(object sender, StampChange change)
+        private void StampDefinition_StampChanged(object sender, StampChange change)
         {
             if (destination != null)
             {

@@ -133,7 +133,7 @@ namespace GarbeNo.Stamp.Controls
 				{
 					if (this.position != null)
 					{
-						this.position.Element.StampDefinition.StampChanged -= new StampChangedDelegate(StampDocument_StampChanged);
+						this.position.Element.StampDefinition.StampChanged -= new StampChangedDelegate(StampDefinition_StampChanged);
 					}
 					// The field is assigned before the radio buttons and anchor are set. Their
 					// change handlers therefore write the same values back into the new position,
@@ -144,7 +144,7 @@ namespace GarbeNo.Stamp.Controls
 					{
 						// Any change to the stamp definition, such as its unit, reloads the text
 						// and the suffix.
-						this.position.Element.StampDefinition.StampChanged += new StampChangedDelegate(StampDocument_StampChanged);
+						this.position.Element.StampDefinition.StampChanged += new StampChangedDelegate(StampDefinition_StampChanged);
 
 						this.rbAbsolute.Checked = value.Absolute;
 						this.rbRelative.Checked = value.Relative;
@@ -193,7 +193,7 @@ namespace GarbeNo.Stamp.Controls
 			}
 		}
 
-		private void StampDocument_StampChanged(object sender, StampChange change)
+		private void StampDefinition_StampChanged(object sender, StampChange change)
 		{
 			this.LoadValue();
 		}
@@ -221,14 +221,14 @@ namespace GarbeNo.Stamp.Controls
 			{
 				switch (this.position.Element.StampDefinition.Unit)
 				{
-					case Unit.Inch: return "\"";
-					case Unit.Cm: return "cm";
+					case Unit.Inch: return UIConstants.INCH_POSTFIX;
+					case Unit.Cm: return UIConstants.CM_POSTFIX;
 					default: return string.Empty;
 				}
 			}
 			else
 			{
-				return "%";
+				return UIConstants.PERCENTAGE_POSTFIX;
 			}
 		}
 

@@ -165,7 +165,7 @@ namespace GarbeNo.Stamp.Controls
                 {
                     if (element != null)
                     {
-                        element.StampDefinition.StampChanged -= new StampChangedDelegate(StampDocument_StampChanged);
+                        element.StampDefinition.StampChanged -= new StampChangedDelegate(StampDefinition_StampChanged);
                     }
                     this.element = value;
                     if (value != null)
@@ -176,7 +176,7 @@ namespace GarbeNo.Stamp.Controls
 
                         // Any change to the owning stamp, such as a new Unit, reloads the text and
                         // units.
-                        value.StampDefinition.StampChanged += new StampChangedDelegate(StampDocument_StampChanged);
+                        value.StampDefinition.StampChanged += new StampChangedDelegate(StampDefinition_StampChanged);
                         LoadValue();
                         UpdateEnabledStatus();
                     }
@@ -254,20 +254,20 @@ namespace GarbeNo.Stamp.Controls
                 switch(element.StampDefinition.Unit)
                 {
                 case Unit.Cm:
-                    return "cm";
+                    return UIConstants.CM_POSTFIX;
                 case Unit.Inch:
-                    return "\"";
+                    return UIConstants.INCH_POSTFIX;
                 default:
                     return string.Empty;
                 }
             }
             else
             {
-                return "%";
+                return UIConstants.PERCENTAGE_POSTFIX;
             }
         }
 
-        private void StampDocument_StampChanged(object sender, StampChange change)
+        private void StampDefinition_StampChanged(object sender, StampChange change)
         {
             LoadValue();
         }

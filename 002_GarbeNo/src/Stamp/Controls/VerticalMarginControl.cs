@@ -114,14 +114,14 @@ namespace GarbeNo.Stamp.Controls
 			{ 
 				if(!object.ReferenceEquals(position, value))
 				{
-					if(position != null) position.Element.StampDefinition.StampChanged -= new GarbeNo.Stamp.Core.StampChangedDelegate(this.StampDocument_StampChanged);
+					if(position != null) position.Element.StampDefinition.StampChanged -= new GarbeNo.Stamp.Core.StampChangedDelegate(this.StampDefinition_StampChanged);
 					this.position = value;
 
 					if(value != null)
 					{
 						// Keeps the box in step when the value or unit is changed elsewhere in the
 						// definition.
-						value.Element.StampDefinition.StampChanged += new GarbeNo.Stamp.Core.StampChangedDelegate(this.StampDocument_StampChanged);
+						value.Element.StampDefinition.StampChanged += new GarbeNo.Stamp.Core.StampChangedDelegate(this.StampDefinition_StampChanged);
 						// Setting Checked raises CheckedChanged, which writes PositionType back to
 						// this position because it is already assigned.
 						rbAbsolute.Checked = value.Absolute;
@@ -142,7 +142,7 @@ namespace GarbeNo.Stamp.Controls
 			if(position != null && rbRelative.Checked) position.PositionType = Core.PositionType.Percentage;
 		}
 
-		private void StampDocument_StampChanged(object sender, GarbeNo.Stamp.Core.StampChange change)
+		private void StampDefinition_StampChanged(object sender, GarbeNo.Stamp.Core.StampChange change)
 		{
 			this.LoadValue();
 		}
