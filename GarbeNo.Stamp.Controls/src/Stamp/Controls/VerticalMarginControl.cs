@@ -202,9 +202,9 @@ namespace GarbeNo.Stamp.Controls
 
 		private double TextToPosition(string text)
 		{
-			double tmp = double.Parse(text.Trim());
-			if(position.Absolute) return GarbeNo.Stamp.Core.StampDefinition.ValueToPoints(position.Element.StampDefinition.Unit, tmp);
-			else return tmp;
+			double value = double.Parse(text.Trim());
+			if(position.Absolute) return GarbeNo.Stamp.Core.StampDefinition.ValueToPoints(position.Element.StampDefinition.Unit, value);
+			else return value;
 		}
 
 		private void tbValue_LostFocus(object sender, System.EventArgs e)
